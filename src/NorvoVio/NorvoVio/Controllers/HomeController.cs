@@ -1,0 +1,33 @@
+using NorvoVio.CommonUtils;
+using NorvoVio.DBhelper;
+using NorvoVio.Models;
+using System;
+using System.Web.Mvc;
+
+namespace NorvoVio.Controllers
+{
+
+public class HomeController : Controller
+    { 
+        public ActionResult Index() 
+        {
+           string s = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); 
+               return View();
+            }
+        
+
+        public ActionResult About()
+        {
+            ViewBag.Message = "Your application description page.";
+
+            return View();
+        }
+
+        public ActionResult Contact()
+        {
+            ViewBag.Message = "Your contact page.";
+
+            return View();
+        }
+    }
+}
