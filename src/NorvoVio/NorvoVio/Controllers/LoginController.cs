@@ -33,7 +33,7 @@ namespace NorvoVio.Controllers
                 {
                     string Username = ObjUsers.FirstName.Trim();
 
-                    string Password = EncryptionLibrary.EncryptText(ObjUsers.Password, "ENCRYPTION_KEY_PLACEHOLDER");
+                    string Password = EncryptionLibrary.EncryptText(ObjUsers.Password, "PASSPHRASE_PLACEHOLDER");
 
                     string Email = "";
 

@@ -20,7 +20,7 @@ namespace NorvoVio.DBhelper
     public class SqlHelper
     {
         MySqlConnection conn;
-        CommonUtils.CommonUtils commonUtils = new CommonUtils.CommonUtils();
+        NorvoVio.CommonUtils.CommonUtils commonUtils = new NorvoVio.CommonUtils.CommonUtils();
 
         //Getting Days Between
         public int DaysBetween(DateTime d1, DateTime d2)
