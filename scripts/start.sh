@@ -1,13 +1,13 @@
 #!/usr/bin/env bash
 # Installs what is missing (as root), builds NorvoVio, and starts MariaDB with the schema, the local
-# SMTP server, and the application (fastcgi-mono-server4 behind nginx) on 127.0.0.1. Stop with scripts/stop.sh.
+# SMTP server, the HTML-to-PDF stand-in, and the application (fastcgi-mono-server4 behind nginx) on 127.0.0.1. Stop with scripts/stop.sh.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 app=$root/src/NorvoVio/NorvoVio
 run=$root/.run
-APP_PORT=8080 DB_PORT=3307 SMTP_PORT=2525 FCGI_PORT=9000
+APP_PORT=8080 DB_PORT=3307 SMTP_PORT=2525 FCGI_PORT=9000 PDF_PORT=8090
 
-packages="mono-complete mono-fastcgi-server4 nginx-light mariadb-server python3-aiosmtpd libgdiplus"
+packages="mono-complete mono-fastcgi-server4 nginx-light mariadb-server python3-aiosmtpd libgdiplus weasyprint poppler-utils"
 missing=$(for p in $packages; do dpkg -s "$p" >/dev/null 2>&1 || echo "$p"; done)
 if [ -n "$missing" ]; then
   apt-get update -qq
@@ -38,6 +38,10 @@ fi
 # SMTP server keeping each message as a file in .run/Maildir/new
 /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$SMTP_PORT -c aiosmtpd.handlers.Mailbox "$run/Maildir" >"$run/smtp.log" 2>&1 &
 echo $! > "$run/smtp.pid"
+
+# The stand-in for the HTML-to-PDF web service (stubs/html2pdf.py, weasyprint)
+/usr/bin/python3 "$root/stubs/html2pdf.py" $PDF_PORT >"$run/html2pdf.log" 2>&1 &
+echo $! > "$run/html2pdf.pid"
 
 # The application: fastcgi-mono-server4 behind nginx
 mkdir -p "$run/tmp" "$run/nginx"

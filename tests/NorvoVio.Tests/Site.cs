@@ -105,3 +105,50 @@ public static class Store
         return null;
     }
 }
+
+/// <summary>Data that the jobs need, made in the tests' setup: a client, a job with its tasks, a tool.</summary>
+public static class Data
+{
+    public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
+
+    /// <summary>A client and a time-and-material job (type 1) with one task for each name.</summary>
+    public static (int JobId, string JobName, string JobNumber, int[] TaskIds) NewJob(params string[] taskNames)
+    {
+        string client = Unique("Client ");
+        Store.Rows("INSERT INTO Clients (ClientName,ClientDescription,CreatedBy,CreatedOn,ModifiedBy,ModifiedOn) VALUES (@n,'test client',4,NOW(),4,NOW())", ("@n", client));
+        int clientId = Convert.ToInt32(Store.Scalar("SELECT MAX(ClientID) FROM Clients"));
+        string name = Unique("Job "), number = Unique("J");
+        Store.Rows("INSERT INTO Jobs (JobName,JobNumber,Client,JobDescription,ContractCost,TimeSummaryCost,MaterialSummaryCost,OtherDescription,StartDate,EndDate,JobTypeID,Deleted,CreatedOn,CreatedBy,ModifiedBy,ModifiedOn,ClientID,JobType) VALUES (@n,@no,@c,'test job',0,100,50,'NullData',NOW(),NOW() + INTERVAL 30 DAY,1,0,NOW(),4,4,NOW(),@cid,'Time and Material')",
+            ("@n", name), ("@no", number), ("@c", client), ("@cid", clientId));
+        int jobId = Convert.ToInt32(Store.Scalar("SELECT MAX(JobID) FROM Jobs"));
+        var taskIds = new List<int>();
+        foreach (var task in taskNames)
+        {
+            Store.Rows("INSERT INTO Tasks (TaskName,TaskDescription,JobID,Deleted,TaskTypeID,AssignedUserID,CreatedBy,CreatedOn,ModifiedBy,ModifiedOn,TaskStatusID,TaskStatusReason) VALUES (@n,'test task',@j,0,1,0,4,NOW(),4,NOW(),NULL,'')",
+                ("@n", task), ("@j", jobId));
+            taskIds.Add(Convert.ToInt32(Store.Scalar("SELECT MAX(TaskID) FROM Tasks")));
+        }
+        return (jobId, name, number, taskIds.ToArray());
+    }
+
+    /// <summary>A tool with a fresh inventory number; gives its ToolID.</summary>
+    public static int NewTool(string toolName)
+    {
+        int inventory = Convert.ToInt32(Store.Scalar("SELECT COALESCE(MAX(InventryNumber),1000) + 1 FROM Tools"));
+        Store.Rows("INSERT INTO Tools (ToolName,ToolSerialNumber,InventryNumber,ToolType,CreatedDate,ModifiedDate,CreatedBy,Name) VALUES (@n,@s,@i,'Power',NOW(),NOW(),4,'')",
+            ("@n", toolName), ("@s", Unique("S")), ("@i", inventory));
+        return Convert.ToInt32(Store.Scalar("SELECT MAX(ToolID) FROM Tools"));
+    }
+
+    /// <summary>The employee logs a finished job through TimeCard/TimeCardManualEntry; gives its JobDetailID.</summary>
+    public static int LogManualEntry(Browser employee, int jobId, int taskId, string taskName, DateTime start, DateTime end)
+    {
+        var form = new MultipartFormDataContent();
+        foreach (var (key, value) in new[] { ("JobTypeID", "1"), ("JobID", jobId.ToString()), ("TaskID", taskId.ToString()), ("JobTask", taskName),
+            ("StartTime", start.ToString("yyyy-MM-dd HH:mm")), ("EndTime", end.ToString("yyyy-MM-dd HH:mm")), ("Latitude", "45.5"), ("Longitude", "-73.6") })
+            form.Add(new StringContent(value), key);
+        var answer = employee.Post("/TimeCard/TimeCardManualEntry", form);
+        Assert.Contains("SuccessMessage", Browser.Location(answer));
+        return Convert.ToInt32(Store.Scalar("SELECT MAX(JobDetailID) FROM JobDetails WHERE JobID = @j AND TaskID = @t", ("@j", jobId), ("@t", taskId)));
+    }
+}

@@ -61,7 +61,7 @@ namespace NorvoVio.Controllers
                             {
                                 objReportModel.StatusString = "Re-Approved";
                             }
-                            if (item.Approval == 4)
+                            if (item.Approval == 0)
                             {
                                 objReportModel.StatusString = "Pending";
                             }

@@ -877,7 +877,7 @@ namespace NorvoVio.Controllers
                     if (Exist > 0)
                     {
                         objtools.Erromsg = "Inventry number already exist please try different Inventry number..!!";
-                        return RedirectToAction("CreateTools", new { errorMessage = objtools.Erromsg });
+                        return RedirectToAction("CreateTools", new { Erromsg = objtools.Erromsg });
 
                     }
 
@@ -1348,7 +1348,7 @@ namespace NorvoVio.Controllers
         public FileResult DownloadExcel()
         {
             string file = Session["ExcelPath"].ToString();
-            string fileName = @"~\files\" + file;
+            string fileName = Server.MapPath("~/files/" + file);
             return new FilePathResult(fileName, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
         }
 
@@ -1377,7 +1377,7 @@ namespace NorvoVio.Controllers
                 string logoUrl = Settings.Default.NorvovioLogo.ToString();
                 string pageData = string.Empty;
 
-                using (StreamReader sr = new StreamReader(Path.Combine(HttpRuntime.AppDomainAppPath, "Views\\PdfPage.html")))
+                using (StreamReader sr = new StreamReader(Path.Combine(HttpRuntime.AppDomainAppPath, "Views/PdfPage.html")))
                 {
                     pageData = sr.ReadToEnd();
                 }
@@ -1389,7 +1389,7 @@ namespace NorvoVio.Controllers
                 pageData = pageData.Replace("{#table-data#}", tableData);
                 pageData = pageData.Replace("{#total-hours#}", temptime);
                 //For File Path
-                path = Server.MapPath("~\\files\\" + "NorvoVio_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".pdf");
+                path = Server.MapPath("~/files/" + "NorvoVio_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".pdf");
                 string filename = Path.GetFileName(path);
                 //For genarate Pdf 
                 using (WebClient client = new WebClient())
@@ -1397,7 +1397,7 @@ namespace NorvoVio.Controllers
                     NameValueCollection postData = new NameValueCollection();
                     postData.Add("apikey", "YOUR_HTML2PDFROCKET_API_KEY");
                     postData.Add("value", pageData);
-                    byte[] pdfBytes = client.UploadValues("http://api.html2pdfrocket.com/pdf", postData);
+                    byte[] pdfBytes = client.UploadValues(Settings.Default.Html2PdfUrl, postData);
                     System.IO.File.WriteAllBytes(Server.MapPath(Path.Combine("~/files/" + filename)), pdfBytes);
 
                 }
@@ -1442,7 +1442,7 @@ namespace NorvoVio.Controllers
                 string localflag = Session["PdfPath"].ToString();
 
                 filename = Path.GetFileName(localflag);
-                fullName = Path.Combine(Server.MapPath("~\\files\\"), filename);
+                fullName = Path.Combine(Server.MapPath("~/files/"), filename);
 
                 commonUtils.WriteEvent("filename and FullPath" + filename + fullName, "I");
 
@@ -1512,7 +1512,8 @@ namespace NorvoVio.Controllers
 
                 SmtpClient smtp = new SmtpClient();
 
-                smtp.Host = "relay-hosting.secureserver.net";
+                smtp.Host = Settings.Default.SmtpHost;
+                smtp.Port = Convert.ToInt32(Settings.Default.SmtpPort);
                 smtp.UseDefaultCredentials = false;
                 smtp.Credentials = new NetworkCredential() { UserName = Settings.Default.SmptUsername, Password = Settings.Default.SmtpPassword };
                 smtp.Send(mailMessage);
@@ -2615,7 +2616,7 @@ namespace NorvoVio.Controllers
                 string logoUrl = Settings.Default.NorvovioLogo.ToString();
                 string pageData = string.Empty;
 
-                using (StreamReader sr = new StreamReader(Path.Combine(HttpRuntime.AppDomainAppPath, "Views\\pdfPageone.html")))
+                using (StreamReader sr = new StreamReader(Path.Combine(HttpRuntime.AppDomainAppPath, "Views/pdfPageone.html")))
                 {
                     pageData = sr.ReadToEnd();
                 }
@@ -2625,7 +2626,7 @@ namespace NorvoVio.Controllers
                 pageData = pageData.Replace("{#table-data#}", tablegrage);
 
                 //For File Path
-                path = Server.MapPath("~\\files\\" + "NorvoVio_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".pdf");
+                path = Server.MapPath("~/files/" + "NorvoVio_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".pdf");
                 string filename = Path.GetFileName(path);
                 //For genarate Pdf 
 
@@ -2634,7 +2635,7 @@ namespace NorvoVio.Controllers
                     NameValueCollection postData = new NameValueCollection();
                     postData.Add("apikey", "YOUR_HTML2PDFROCKET_API_KEY");
                     postData.Add("value", pageData);
-                    byte[] pdfBytes = client.UploadValues("http://api.html2pdfrocket.com/pdf", postData);
+                    byte[] pdfBytes = client.UploadValues(Settings.Default.Html2PdfUrl, postData);
                     System.IO.File.WriteAllBytes(Server.MapPath(Path.Combine("~/files/" + filename)), pdfBytes);
 
                 }

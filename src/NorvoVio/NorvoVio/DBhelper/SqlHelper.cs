@@ -3430,7 +3430,7 @@ namespace NorvoVio.DBhelper
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
             try
             {
-                string query = "SELECT JobDetails.JobTask,JobDetails.JobName,JobDetails.JobType,JobDetails.Approval,TaskLogs.StartDate,TaskLogs.EndDate FROM JobDetails INNER JOIN TaskLogs ON JobDetails.CreatedBy =TaskLogs.CreatedBy WHERE JobDetails.JobDetailID=@Jid AND JobDetails.CreatedBy=@Uid AND JobDetails.CreatedOn >= @Sdate AND JobDetails.CreatedOn <= @Edate";
+                string query = "SELECT JobDetails.JobTask,JobDetails.JobName,JobDetails.JobType,JobDetails.Approval,TaskLogs.StartDate,TaskLogs.EndDate FROM JobDetails INNER JOIN TaskLogs ON JobDetails.JobDetailID = TaskLogs.TaskLogID WHERE JobDetails.JobDetailID=@Jid AND JobDetails.CreatedBy=@Uid AND JobDetails.CreatedOn >= @Sdate AND JobDetails.CreatedOn <= @Edate";
                 conn = new MySqlConnection(connString);
                 MySqlCommand cmd = new MySqlCommand();
                 cmd.Connection = conn;

@@ -102,5 +102,14 @@ namespace NorvoVio.Properties {
                 return ((string)(this["NorvovioLogo"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8090/pdf")]
+        public string Html2PdfUrl {
+            get {
+                return ((string)(this["Html2PdfUrl"]));
+            }
+        }
     }
 }
