@@ -98,13 +98,13 @@ namespace NorvoVio.Controllers
                     Email = item.Email;
                     LastName = item.LastName;
                 }
-                var query2 = sqlHelper.JobTasksLogList().ToList().Where(s => s.CreatedBy == userId).Select(s => new TaskLogsModel { StartDate = s.StartDate, EndDate = s.EndDate });
+                var query2 = sqlHelper.JobTasksLogList().ToList().Where(s => s.TaskLogID == JobdIds).Select(s => new TaskLogsModel { StartDate = s.StartDate, EndDate = s.EndDate });
                 foreach (var items in query2)
                 {
                     startTime = items.StartDate;
                     endTime = items.EndDate;
                 }
-                var query3 = sqlHelper.JobTasksLogList().ToList().Where(T => T.CreatedBy == userId).Select(T => new TaskLogsModel { Latitude = T.Latitude, Longitude = T.Longitude });
+                var query3 = sqlHelper.JobTasksLogList().ToList().Where(T => T.TaskLogID == JobdIds).Select(T => new TaskLogsModel { Latitude = T.Latitude, Longitude = T.Longitude });
                 foreach (var item in query3)
                 {
                     Latitude = item.Latitude;
@@ -367,6 +367,7 @@ namespace NorvoVio.Controllers
                             objJobDetails.JobType = item.JobType;
                             objJobDetails.JobName = item.JobName;
                             objJobDetails.Approval = item.Approval;
+                            objJobDetails.TaskID = item.TaskID;
                         }
                     }
               
