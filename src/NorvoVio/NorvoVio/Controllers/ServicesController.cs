@@ -73,7 +73,7 @@ namespace NorvoVio.Controllers
                         
                     }
                     HttpResponseMessage httpResponseMessage = Generate(lstReportModel);
-                    string excelFileName = httpResponseMessage.Content.Headers.ContentDisposition.FileName.Trim();
+                    string excelFileName = httpResponseMessage.Content.Headers.ContentDisposition.FileName.Trim().Trim('"');
                     string fileName = CleanFileName(excelFileName);
                     string filePath = HttpContext.Current.Server.MapPath(Path.Combine("~/files/", fileName));                    
                     byte[] fileBytes = System.IO.File.ReadAllBytes(filePath);
