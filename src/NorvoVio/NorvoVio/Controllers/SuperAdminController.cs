@@ -1290,7 +1290,7 @@ namespace NorvoVio.Controllers
                 var Details = sqlHelper.GetJobDetailsByUserId(uID);
                 foreach (JobDetailsModel item in Details)
                 {
-                    igJobId = item.JobID;
+                    if (item.JobDetailID == jID) igJobId = item.JobID;
                 }
                 string JobNumber = sqlHelper.GetJobNumberByJobID(Convert.ToInt32(igJobId));
 
