@@ -33,7 +33,7 @@ public class PdfTests
         Assert.Equal("application/pdf", answer.Content.Headers.ContentType?.MediaType);
         string file = Path.GetTempFileName();
         File.WriteAllBytes(file, answer.Content.ReadAsByteArrayAsync().Result);
-        using var process = Process.Start(new ProcessStartInfo("pdftotext", $"\"{file}\" -") { RedirectStandardOutput = true });
+        using var process = Process.Start(new ProcessStartInfo("pdftotext", $"-layout \"{file}\" -") { RedirectStandardOutput = true });
         string text = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
         File.Delete(file);
