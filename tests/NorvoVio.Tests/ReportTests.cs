@@ -49,7 +49,7 @@ public class ReportTests
     private static Browser SuperAdmin() => Browser.As("Sara", "superadmin123");
 
     [Fact]
-    public void GenerateReportsWritesMailsAndDownloadsTheJobsOfTheDates()
+    public void Generate_reports_writes_mails_and_downloads_the_jobs_of_the_dates()
     {
         string inRange = Data.Unique("Dig "), outOfRange = Data.Unique("Pour ");
         var job = Data.NewJob(inRange, outOfRange);
@@ -75,7 +75,7 @@ public class ReportTests
     }
 
     [Fact]
-    public void GenerateHourReportTotalsEachTaskOfTheJob()
+    public void Generate_hour_report_totals_each_task_of_the_job()
     {
         string twice = Data.Unique("Frame "), overADay = Data.Unique("Wire "), never = Data.Unique("Paint ");
         var job = Data.NewJob(twice, overADay, never);
@@ -96,7 +96,7 @@ public class ReportTests
     }
 
     [Fact]
-    public void WeeklyPayRollLogExportGivesEachEmployeesHoursOfTheWeek()
+    public void Weekly_pay_roll_log_export_gives_each_employees_hours_of_the_week()
     {
         string name = Data.Unique("Emp");
         Store.Rows("INSERT INTO Users (FirstName,LastName,RoleID,Email,Password,Rate,SocialInsuranceNo,CreatedBy,CreatedOn,ModifiedBy,ModifiedOn,ImagePath,Status,ToolIds,RetunDate) " +
@@ -119,7 +119,7 @@ public class ReportTests
     }
 
     [Fact]
-    public void CronJobPayrollMailsEveryLoggedJobWithItsStatus()
+    public void Cron_job_payroll_mails_every_logged_job_with_its_status()
     {
         var pending = Data.NewJob("Dig");
         var approved = Data.NewJob("Dig");
@@ -144,13 +144,13 @@ public class ReportTests
     [InlineData("/SuperAdmin/HourlyReports")]
     [InlineData("/SuperAdmin/DownloadFile")]
     [InlineData("/SuperAdmin/WeeklyPayRollLog")]
-    public void ReportPagesSendAStrangerToLogIn(string url)
+    public void Report_pages_send_a_stranger_to_log_in(string url)
     {
         Assert.Equal("/Login/Login", Browser.Location(new Browser().Get(url)));
     }
 
     [Fact]
-    public void GenerateHourReportAnswersZeroToAStranger()
+    public void Generate_hour_report_answers_zero_to_a_stranger()
     {
         Assert.Equal("\"0\"", new Browser().Text("/SuperAdmin/GenerateHourReport?jobID=1"));
     }

@@ -29,7 +29,7 @@ public class SupervisorTests
     }
 
     [Fact]
-    public void SupervisorApprovesALoggedJobAndTheEmployeeIsMailed()
+    public void Supervisor_approves_a_logged_job_and_the_employee_is_mailed()
     {
         var job = LogJob(SomeStart());
         var sam = Browser.As("Sam", "super123");
@@ -46,7 +46,7 @@ public class SupervisorTests
     }
 
     [Fact]
-    public void DenyingStoresTheNotificationOfThatJobMarksItDeniedAndMails()
+    public void Denying_stores_the_notification_of_that_job_marks_it_denied_and_mails()
     {
         var denied = LogJob(SomeStart());
         LogJob(denied.Start.AddDays(1));
@@ -62,7 +62,7 @@ public class SupervisorTests
     }
 
     [Fact]
-    public void AdminReApprovesADeniedJobFromTheNotifications()
+    public void Admin_re_approves_a_denied_job_from_the_notifications()
     {
         var job = LogJob(SomeStart());
         string reason = Data.Unique("Missing photo ");
@@ -81,7 +81,7 @@ public class SupervisorTests
     }
 
     [Fact]
-    public void ShowImageShowsTheAttachmentOfTheJob()
+    public void Show_image_shows_the_attachment_of_the_job()
     {
         var job = LogJob(SomeStart());
         byte[] png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
@@ -98,7 +98,7 @@ public class SupervisorTests
     }
 
     [Fact]
-    public void SupervisorCorrectsALoggedJobAndItKeepsItsTask()
+    public void Supervisor_corrects_a_logged_job_and_it_keeps_its_task()
     {
         var job = LogJob(SomeStart());
         var sam = Browser.As("Sam", "super123");
@@ -122,7 +122,7 @@ public class SupervisorTests
     [Theory]
     [InlineData("/Supervisor/AdminNotification")]
     [InlineData("/Supervisor/UpdatesupervisorProfile/1?IsEdit=True")]
-    public void SupervisorPagesWithoutASignedInUserLeadToTheLoginPage(string url)
+    public void Supervisor_pages_without_a_signed_in_user_lead_to_the_login_page(string url)
     {
         var answer = new Browser().Get(url);
         Assert.Equal(HttpStatusCode.Found, answer.StatusCode);
