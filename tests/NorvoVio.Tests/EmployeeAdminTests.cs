@@ -80,6 +80,17 @@ public class EmployeeAdminTests
     }
 
     [Fact]
+    public void Employee_saved_without_tools_can_then_take_one()
+    {
+        int tool = Data.NewTool(Data.Unique("Level "));
+        var employee = NewEmployee();
+        Assert.Equal("0", User(employee.Id)[5]);
+        var browser = Browser.As(employee.Name, employee.Password);
+        Assert.Equal("1", browser.Post("/TimeCard/SaveUserTools", ("ToolName", tool.ToString())).Content.ReadAsStringAsync().Result);
+        Assert.Equal(tool.ToString(), User(employee.Id)[5]);
+    }
+
+    [Fact]
     public void Deleting_removes_an_employee_but_not_the_seeded_users()
     {
         var employee = NewEmployee();

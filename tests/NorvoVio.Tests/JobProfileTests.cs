@@ -42,8 +42,8 @@ public class JobProfileTests
     private static string[] TaskNames(int jobId) =>
         Store.Rows("SELECT TaskName FROM Tasks WHERE JobID = @j ORDER BY TaskName", ("@j", jobId)).Select(r => (string)r[0]).ToArray();
 
-    private static string JobQuery(string name, string number, int clientId) =>
-        $"JobName={Uri.EscapeDataString(name)}&JobNumber={number}&ClientID={clientId}&JobTypeID=1&JobDescription=test&ContractCost=&TimeSummaryCost=100&MaterialSummaryCost=50&OtherDescription=&StartDate=2026-03-02&EndDate=2026-04-30";
+    private static string JobQuery(string name, string number, int clientId, int jobTypeId = 1, string other = "") =>
+        $"JobName={Uri.EscapeDataString(name)}&JobNumber={number}&ClientID={clientId}&JobTypeID={jobTypeId}&JobDescription=test&ContractCost=&TimeSummaryCost=100&MaterialSummaryCost=50&OtherDescription={Uri.EscapeDataString(other)}&StartDate=2026-03-02&EndDate=2026-04-30";
 
     [Fact]
     public void Pre_task_is_created_edited_and_deleted()
@@ -107,6 +107,18 @@ public class JobProfileTests
 
         Assert.Equal("true", Page($"DeleteJobProfile/{jobId}"));
         Assert.Equal(0L, Count("Jobs WHERE JobID = @v", jobId));
+    }
+
+    [Fact]
+    public void Edit_form_of_an_other_job_shows_its_other_description()
+    {
+        var client = NewClient();
+        int preTask = NewPreTask(Data.Unique("Fence "));
+        string number = Data.Unique("J"), other = Data.Unique("Fence repair ");
+        Page("moretasksadded?" + JobQuery(Data.Unique("Yard "), number, client.Id, 3, other));
+        Assert.Equal("/SuperAdmin/JobProfileSummary", Browser.Location(Send("moretasksadded", ("PreTaskID", preTask.ToString()))));
+        int jobId = Convert.ToInt32(Store.Scalar("SELECT JobID FROM Jobs WHERE JobNumber = @n", ("@n", number)));
+        Assert.Contains($"name=\"OtherDescription\" type=\"text\" value=\"{other}\"", Page($"UpdateJobProfile/{jobId}?IsEdit=true"));
     }
 
     [Fact]

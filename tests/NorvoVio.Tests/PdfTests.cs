@@ -41,15 +41,20 @@ public class PdfTests
     }
 
     [Fact]
-    public void Garage_pdf_lists_the_employee_with_tools()
+    public void Garage_page_and_pdf_count_the_tools_of_each_employee()
     {
         var employee = NewEmployee(Data.NewTool(Data.Unique("Drill ")) + "," + Data.NewTool(Data.Unique("Saw ")));
+        var without = NewEmployee("0");
         var admin = Browser.As("Sara", "superadmin123");
-        Assert.Contains(employee.FirstName + employee.LastName, admin.Text("/SuperAdmin/GarageDetails"));
+        string page = admin.Text("/SuperAdmin/GarageDetails");
+        Assert.Contains(employee.FirstName + employee.LastName, page);
+        Assert.Matches("<td>" + without.FirstName + without.LastName + @"</td>\s*<td>0</td>\s*<td>0</td>", page);
 
         string path = Json(admin, "/SuperAdmin/GetgarageDetails");
         Assert.True(File.Exists(path), path);
-        Assert.Matches(employee.FirstName + employee.LastName + @"\s+2\s", PdfText(admin, path));
+        string pdf = PdfText(admin, path);
+        Assert.Matches(employee.FirstName + employee.LastName + @"\s+2\s", pdf);
+        Assert.Matches(without.FirstName + without.LastName + @"\s+0\s", pdf);
     }
 
     [Fact]

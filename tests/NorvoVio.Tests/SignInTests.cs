@@ -28,11 +28,12 @@ public class SignInTests
     }
 
     [Fact]
-    public void Logout_leads_back_to_the_login_page()
+    public void Logout_leads_back_to_the_login_page_and_ends_the_session()
     {
         var browser = Browser.As("Emma", "employee123");
         var answer = browser.Get("/Login/LogOut");
         Assert.Equal("/Login/Login", Browser.Location(answer));
+        Assert.Equal("/Login/Login", Browser.Location(browser.Get("/TimeCard/TimeCard")));
         Assert.Contains("__RequestVerificationToken", browser.Text("/Login/LogOut"));
     }
 

@@ -111,6 +111,7 @@ namespace NorvoVio.Controllers
         {
             try
             {
+                Session.Abandon();
                 FormsAuthentication.SignOut();
                 FormsAuthentication.RedirectToLoginPage();
             }

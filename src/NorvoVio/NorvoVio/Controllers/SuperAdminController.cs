@@ -134,7 +134,7 @@ namespace NorvoVio.Controllers
                     string defaultDate = "01-01-0001 00:00:00";
                     DateTime UpdatedDate = Convert.ToDateTime(defaultDate);
 
-                    EmployeeDetails.ToolIds = String.Join(", ", ToolName.Where(n => n > 0).ToArray());
+                    EmployeeDetails.ToolIds = String.Join(", ", ToolName.Where(n => n > 0).DefaultIfEmpty(0).ToArray());
 
                     if (EmployeeDetails.Rate == null)
                     {
@@ -336,6 +336,7 @@ namespace NorvoVio.Controllers
                         objJobs.ContractCost = localObjJobs.ContractCost;
                         objJobs.TimeSummaryCost = localObjJobs.TimeSummaryCost;
                         objJobs.MaterialSummaryCost = localObjJobs.MaterialSummaryCost;
+                        objJobs.OtherDescription = localObjJobs.OtherDescription;
                         objJobs.StartDate = localObjJobs.StartDate;
                         objJobs.EndDate = localObjJobs.EndDate;
                         objJobs.JobTypeID = localObjJobs.JobTypeID;
@@ -719,7 +720,7 @@ namespace NorvoVio.Controllers
 
                             int[] modifiedTools = userTools.Except(new int[] { objTools.ToolID }).ToArray();
 
-                            string toolids = String.Join(",", modifiedTools.Select(n => n.ToString()).ToArray());
+                            string toolids = String.Join(",", modifiedTools.DefaultIfEmpty(0).Select(n => n.ToString()).ToArray());
 
                             result = sqlHelper.Updatetoolsinjobmodel(toolids, item);
                         }
@@ -2166,7 +2167,7 @@ namespace NorvoVio.Controllers
                         abc.AddRange(ToolName);
 
                         List<int> result1 = abc.Except(removetools).ToList();
-                        string toolids = String.Join(",", result1.Select(n => n.ToString()).ToArray());
+                        string toolids = String.Join(",", result1.DefaultIfEmpty(0).Select(n => n.ToString()).ToArray());
 
                         result = sqlHelper.Updatetoolsinjobmodel(toolids, EmployeeDetails.UserID);
 

@@ -2880,7 +2880,7 @@ namespace NorvoVio.DBhelper
                         var dt = Convert.ToDateTime(reader[5]);
                         model.RetunDate = dt;
                         IEnumerable<string> toolscount = model.ToolIds.Split(',').AsEnumerable<string>();
-                        model.count = toolscount.Count();
+                        model.count = toolscount.Count(s => s != "0");
                         employees.Add(model);
                     }
                     cmd.Connection.Close();
@@ -3664,7 +3664,7 @@ namespace NorvoVio.DBhelper
                         model.UserName = FirstName + LastName;
                         var ToolIds = reader[2].ToString();
                         IEnumerable<string> toolscount = ToolIds.Split(',').AsEnumerable<string>();
-                        model.NumberOfTools = toolscount.Count();
+                        model.NumberOfTools = toolscount.Count(s => s != "0");
                         model.ToolTakenDate = Convert.ToDateTime(reader[3]);
                         var ddate = Convert.ToDateTime(reader[4]);
                         model.ToolReturnDate = ddate;
