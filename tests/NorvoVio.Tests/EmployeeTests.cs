@@ -11,13 +11,16 @@ public class EmployeeTests
 
     private static string At(DateTime time) => time.ToString("yyyy-MM-ddTHH:mm");
 
-    private static MultipartFormDataContent Form(bool withFile, params (string, string)[] fields)
+    private static MultipartFormDataContent Form(bool withFile, params (string, string)[] fields) =>
+        Form(withFile ? "photo.png" : null, fields);
+
+    private static MultipartFormDataContent Form(string fileName, params (string, string)[] fields)
     {
         var form = new MultipartFormDataContent();
         foreach (var (key, value) in fields)
             form.Add(new StringContent(value), key);
-        if (withFile)
-            form.Add(new ByteArrayContent("site photo"u8.ToArray()), "file", "photo.txt");
+        if (fileName != null)
+            form.Add(new ByteArrayContent("site photo"u8.ToArray()), "file", fileName);
         return form;
     }
 
@@ -56,7 +59,7 @@ public class EmployeeTests
         Assert.Contains("<td>Dig</td>", done);
 
         var ended = Store.Rows("SELECT d.AttachmentFilePath, l.EndDate FROM JobDetails d JOIN TaskLogs l ON l.TaskLogID = d.JobDetailID WHERE d.JobDetailID = @id", ("@id", id)).Single();
-        Assert.EndsWith(".txt", (string)ended[0]);
+        Assert.EndsWith(".png", (string)ended[0]);
         Assert.Equal(Day.AddHours(11), ended[1]);
     }
 
@@ -82,6 +85,30 @@ public class EmployeeTests
             ("StartTime", At(Day.AddHours(8))), ("EndTime", At(Day.AddHours(9))), ("Latitude", ""), ("Longitude", "")));
         Assert.Contains("<p class=\"error\">Please click on Get Location..!!</p>", emma.Text(Browser.Location(answer)));
         Assert.Equal(0L, Store.Scalar("SELECT COUNT(*) FROM JobDetails WHERE JobID = @j", ("@j", job.JobId)));
+    }
+
+    [Fact]
+    public void Uploads_other_than_images_or_PDF_are_refused_and_nothing_is_stored()
+    {
+        var job = Data.NewJob("Plumb");
+        var emma = Emma();
+        int files = Directory.GetFiles(Path.Combine(Store.Root, "src/NorvoVio/NorvoVio/files")).Length;
+        var answer = emma.Post("/TimeCard/TimeCardManualEntry", Form("notes.txt", ("JobTypeID", "1"), ("JobID", job.JobId.ToString()), ("TaskID", job.TaskIds[0].ToString()),
+            ("StartTime", At(Day.AddHours(8))), ("EndTime", At(Day.AddHours(9))), ("Latitude", "45.5"), ("Longitude", "-73.6")));
+        Assert.Contains("Please attach an image or PDF file..!!", emma.Text(Browser.Location(answer)));
+        Assert.Equal(0L, Store.Scalar("SELECT COUNT(*) FROM JobDetails WHERE JobID = @j", ("@j", job.JobId)));
+
+        var (id, endForm) = Start(emma, job.JobId, job.TaskIds[0], Day.AddHours(16));
+        answer = emma.Post("/TimeCard/TimeCard", Form("notes.txt", endForm.Append(("EndTime", At(Day.AddHours(17)))).ToArray()));
+        Assert.Contains("Please attach an image or PDF file..!!", emma.Text(Browser.Location(answer)));
+        Assert.Equal("false", emma.Post("/TimeCard/JobFinish", Form("notes.txt", ("jobDID", id.ToString()))).Content.ReadAsStringAsync().Result);
+        Assert.Equal("", Store.Scalar("SELECT AttachmentFilePath FROM JobDetails WHERE JobDetailID = @d", ("@d", id)));
+
+        string email = Data.Unique("pic") + "@example.com";
+        var sara = Browser.As("Sara", "superadmin123");
+        answer = sara.Post("/SuperAdmin/EmployeeProfile", Form("notes.txt", ("FirstName", "Pic"), ("LastName", "Test"), ("Email", email), ("Password", "pw"), ("RoleID", "3")));
+        Assert.Contains("Please choose an image file..!!", sara.Text(Browser.Location(answer)));
+        Assert.Equal(files, Directory.GetFiles(Path.Combine(Store.Root, "src/NorvoVio/NorvoVio/files")).Length);
     }
 
     [Fact]
@@ -129,13 +156,14 @@ public class EmployeeTests
     [Fact]
     public void Report_a_tool_saves_it_under_the_employee_name()
     {
-        var emma = Emma();
-        Assert.Contains("name=\"InventryNumber\"", emma.Text("/TimeCard/Tools"));
+        var employee = Data.NewEmployee();
+        var browser = Browser.As(employee.Name, "employee123");
+        Assert.Contains("name=\"InventryNumber\"", browser.Text("/TimeCard/Tools"));
         string name = Data.Unique("Saw ");
-        var answer = emma.Post("/TimeCard/Tools", ("ToolName", name), ("ToolSerialNumber", "SN-1"), ("InventryNumber", "4242"), ("ToolType", "Hand"));
+        var answer = browser.Post("/TimeCard/Tools", ("ToolName", name), ("ToolSerialNumber", "SN-1"), ("InventryNumber", "4242"), ("ToolType", "Hand"));
         Assert.Equal("/TimeCard/Tools", Browser.Location(answer));
-        var row = Store.Rows("SELECT ToolSerialNumber, InventryNumber, ToolType, Name FROM Tools WHERE ToolName = @n", ("@n", name)).Single();
-        Assert.Equal(new object[] { "SN-1", 4242, "Hand", "Emma" }, row);
+        var row = Store.Rows("SELECT ToolSerialNumber, InventryNumber, ToolType, Name, CreatedBy FROM Tools WHERE ToolName = @n", ("@n", name)).Single();
+        Assert.Equal(new object[] { "SN-1", 4242, "Hand", employee.Name, employee.Id }, row);
     }
 
     [Fact]
@@ -150,6 +178,8 @@ public class EmployeeTests
         Assert.Contains(tool, ToolsOfEmma());
         Assert.Contains("/TimeCard/NumberofToolnames/3", emma.Text("/TimeCard/ToolsDetails"));
         Assert.Contains(name, emma.Text("/TimeCard/NumberofToolnames/3"));
+        Assert.DoesNotContain(name, Browser.As("Sam", "super123").Text("/TimeCard/NumberofToolnames/3"));
+        Assert.Equal("0", emma.Post("/TimeCard/SaveUserTools").Content.ReadAsStringAsync().Result);
 
         Assert.Equal("1", emma.Post("/TimeCard/SaveUserTools", ("ToolName", tool.ToString())).Content.ReadAsStringAsync().Result);
         Assert.DoesNotContain(tool, ToolsOfEmma());

@@ -98,9 +98,7 @@ public class ReportTests
     [Fact]
     public void Weekly_pay_roll_log_export_gives_each_employees_hours_of_the_week()
     {
-        string name = Data.Unique("Emp");
-        Store.Rows("INSERT INTO Users (FirstName,LastName,RoleID,Email,Password,Rate,SocialInsuranceNo,CreatedBy,CreatedOn,ModifiedBy,ModifiedOn,ImagePath,Status,ToolIds,RetunDate) " +
-            "SELECT @n,'Test',3,CONCAT(@n,'@norvovio.local'),Password,Rate,'',4,NOW(),4,NOW(),'NA.png',Status,'0',NOW() FROM Users WHERE UserID = 3", ("@n", name));
+        string name = Data.NewEmployee().Name;
         var job = Data.NewJob("Frame", "Wire", "Paint");
         var week = DateTime.Today.AddDays(-14);
         var employee = Browser.As(name, "employee123");

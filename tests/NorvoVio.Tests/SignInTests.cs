@@ -37,6 +37,32 @@ public class SignInTests
         Assert.Contains("__RequestVerificationToken", browser.Text("/Login/LogOut"));
     }
 
+    [Fact]
+    public void Without_sign_in_approving_denying_editing_and_deleting_change_nothing()
+    {
+        var job = Data.NewJob("Lay", "Grout");
+        int id = Data.LogManualEntry(Browser.As("Emma", "employee123"), job.JobId, job.TaskIds[0], "Lay", DateTime.Today.AddHours(-20), DateTime.Today.AddHours(-18));
+        var employee = Data.NewEmployee();
+        var stranger = new Browser();
+
+        Assert.Equal("/Login/Login", Browser.Location(stranger.Get($"/Supervisor/Approval/{id}")));
+        Assert.Equal("false", stranger.Text($"/Supervisor/ReasonSubmit?Reason=late&JobDId={id}"));
+        Assert.Equal("/Login/Login", Browser.Location(stranger.Get($"/Supervisor/ReApproval/{id}")));
+        Assert.Equal("/Login/Login", Browser.Location(stranger.Post("/Supervisor/updatedsupervisor", ("JobDetailID", id.ToString()), ("JobName", "Renamed"), ("TaskID", job.TaskIds[0].ToString()))));
+        var upload = new MultipartFormDataContent { { new StringContent(id.ToString()), "jobDID" }, { new ByteArrayContent(new byte[] { 0x89, 0x50 }), "file", "photo.png" } };
+        string files = Path.Combine(Store.Root, "src/NorvoVio/NorvoVio/files");
+        int count = Directory.GetFiles(files).Length;
+        Assert.Equal("false", stranger.Post("/TimeCard/JobFinish", upload).Content.ReadAsStringAsync().Result);
+        Assert.Equal(count, Directory.GetFiles(files).Length);
+        Assert.Equal(new object[] { 0, job.JobName, "NA.png" }, Store.Rows("SELECT Approval, JobName, AttachmentFilePath FROM JobDetails WHERE JobDetailID = @d", ("@d", id)).Single());
+        Assert.Equal(0L, Store.Scalar("SELECT COUNT(*) FROM AdminNotifications WHERE JobDetailID = @d", ("@d", id)));
+
+        Assert.Equal("/Login/Login", Browser.Location(stranger.Post("/SuperAdmin/EmployeeProfile", ("UserID", employee.Id.ToString()), ("FirstName", "Renamed"), ("RoleID", "4"))));
+        Assert.Equal(new object[] { employee.Name, 3 }, Store.Rows("SELECT FirstName, RoleID FROM Users WHERE UserID = @u", ("@u", employee.Id)).Single());
+        Assert.Equal("/Login/Login", Browser.Location(stranger.Get($"/SuperAdmin/DeletetaskProfile/{job.TaskIds[1]}")));
+        Assert.Equal(1L, Store.Scalar("SELECT COUNT(*) FROM Tasks WHERE TaskID = @t", ("@t", job.TaskIds[1])));
+    }
+
     [Theory]
     [InlineData("/Home/Index", "NorvoVio")]
     [InlineData("/Home/About", "Your application description page.")]

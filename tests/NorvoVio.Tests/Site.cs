@@ -131,6 +131,15 @@ public static class Data
         return (jobId, name, number, taskIds.ToArray());
     }
 
+    /// <summary>An employee with Emma's password (employee123) and no tools; gives its UserID and name.</summary>
+    public static (int Id, string Name) NewEmployee()
+    {
+        string name = Unique("Emp");
+        Store.Rows("INSERT INTO Users (FirstName,LastName,RoleID,Email,Password,Rate,SocialInsuranceNo,CreatedBy,CreatedOn,ModifiedBy,ModifiedOn,ImagePath,Status,ToolIds,RetunDate) " +
+            "SELECT @n,'Test',3,CONCAT(@n,'@norvovio.local'),Password,Rate,'',4,NOW(),4,NOW(),'NA.png',Status,'0',NOW() FROM Users WHERE UserID = 3", ("@n", name));
+        return (Convert.ToInt32(Store.Scalar("SELECT UserID FROM Users WHERE FirstName = @n", ("@n", name))), name);
+    }
+
     /// <summary>A tool with a fresh inventory number; gives its ToolID.</summary>
     public static int NewTool(string toolName)
     {

@@ -32,5 +32,13 @@ namespace NorvoVio.CommonUtils
         {
             return !string.IsNullOrWhiteSpace(email) && Regex.IsMatch(email.Trim(), @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
         }
+
+        /// <summary>
+        /// Uploads are kept under the served files folder with their own extension: only images and PDF
+        /// </summary>
+        public static bool ValidateFile(string fileName)
+        {
+            return Array.IndexOf(new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".pdf" }, Path.GetExtension(fileName).ToLowerInvariant()) >= 0;
+        }
     }
 }

@@ -99,6 +99,7 @@ namespace NorvoVio.Controllers
             catch (Exception ex)
             {
                 commonUtils.WriteEvent("Error occured in Login " + ex.Message + ex.StackTrace, "E");
+                ViewBag.errormessage = "Error occured.. Please try again..!!!";
 
             }
 

@@ -84,6 +84,7 @@ namespace NorvoVio.Controllers
                         return;
                       
                     });
+                    test.Wait();
 
                     if (test != null)
                     {
@@ -100,6 +101,7 @@ namespace NorvoVio.Controllers
                 catch (Exception ex)
                 {
                     commonUtils.WriteEvent("Error occured in Reports " + ex.Message + ex.StackTrace, "E");
+                    throw;
                 }
                 
             }
@@ -157,7 +159,7 @@ namespace NorvoVio.Controllers
                     string excelName = "NorvoVioReport- " + Guid.NewGuid().ToString("N").Substring(0, 8) + Path.GetExtension("NorvoVioReport.xlsx"); ;
                     wb.SaveAs(Path.Combine(HttpContext.Current.Server.MapPath("~/files"), excelName));
                     string url = Url.Content(Path.Combine("~/files", excelName));
-                    return new FilePathResult("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", url);
+                    return new FilePathResult(Path.Combine(HttpContext.Current.Server.MapPath("~/files"), excelName), "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
 
                 }
             }
@@ -243,6 +245,7 @@ namespace NorvoVio.Controllers
             catch (Exception e)
             {
                 commonUtils.WriteEvent("Error occured in SendEmail " + e.Message + e.StackTrace, "E");
+                throw;
             }
         }
 

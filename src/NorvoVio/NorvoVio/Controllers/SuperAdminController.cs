@@ -55,6 +55,10 @@ namespace NorvoVio.Controllers
 
             try
             {
+                if (Session["LogedUserID"] == null)
+                {
+                    return RedirectToAction("Login", "Login");
+                }
 
 
                 if (objUser.UserID > 0)
@@ -88,6 +92,11 @@ namespace NorvoVio.Controllers
                         
                         if (file != null)
                         {
+                            if (!CommonUtils.CommonUtils.ValidateFile(file.FileName))
+                            {
+                                objUser.ErrorMessage = "Please choose an image file..!!";
+                                return RedirectToAction("EmployeeProfile", new { errormessage = objUser.ErrorMessage });
+                            }
                             var profilePath = Guid.NewGuid().ToString() + Path.GetExtension(file.FileName);
                             file.SaveAs(Path.Combine(Server.MapPath("~/files"), profilePath));
                             objUser.ImagePath = profilePath;
@@ -763,6 +772,10 @@ namespace NorvoVio.Controllers
         {
             try
             {
+                if (Session["LogedUserID"] == null)
+                {
+                    return RedirectToAction("Login", "Login");
+                }
                 bool IsSuccess = sqlHelper.DeleteTaskbyId(id);
                 if (!IsSuccess)
                 {
@@ -869,7 +882,7 @@ namespace NorvoVio.Controllers
                 if (objtools != null)
                 {
                     string RoleId = Session["RoleID"].ToString();
-                    objtools.CreatedBy = Convert.ToInt32(RoleId);
+                    objtools.CreatedBy = Convert.ToInt32(Session["LogedUserID"]);
                     objtools.Name = Session["Username"].ToString();
 
                     //Check existed Inventry number.

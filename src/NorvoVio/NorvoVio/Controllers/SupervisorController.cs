@@ -70,6 +70,10 @@ namespace NorvoVio.Controllers
             bool Isdeny = false;
             try
             {
+                if (Session["LogedUserID"] == null)
+                {
+                    return Json(Isdeny, JsonRequestBehavior.AllowGet);
+                }
                 int JobdIds = Convert.ToInt32(JobDId);
                 string Email = "", FirstName = "", LastName = "", Latitude = "", Longitude = "";
                 string JobName = "", JobTask = "", JobType = "";
@@ -197,6 +201,10 @@ namespace NorvoVio.Controllers
             JobDetailsModel jdm = new JobDetailsModel();
             try
             {
+                if (Session["LogedUserID"] == null)
+                {
+                    return RedirectToAction("Login", "Login");
+                }
                 int userId = 0, jobID = 0;
                 string Email = "", FirstName = "", LastName = "";
                 string jobnumber = "";
@@ -240,6 +248,10 @@ namespace NorvoVio.Controllers
         {
             try
             {
+                if (Session["LogedUserID"] == null)
+                {
+                    return RedirectToAction("Login", "Login");
+                }
                 int UserId = 0,jobID =0;
                 string Email = "", FirstName = "", LastName = "";
                 string jobnumber = "";
@@ -404,6 +416,10 @@ namespace NorvoVio.Controllers
         /// <param name="objsuper"></param>
         public ActionResult updatedsupervisor(JobDetailsModel objsuper)
         {            {
+                if (Session["LogedUserID"] == null)
+                {
+                    return RedirectToAction("Login", "Login");
+                }
                 var admin = sqlHelper.updatedsupervisordetails(objsuper);
                 if (!admin)
                 {

@@ -65,6 +65,11 @@ namespace NorvoVio.Controllers
                     {
                         if (file != null)
                         {
+                            if (!CommonUtils.CommonUtils.ValidateFile(file.FileName))
+                            {
+                                objJobDetails.ErrorMessage = "Please attach an image or PDF file..!!";
+                                return RedirectToAction("TimeCard", new { objJobDetails.ErrorMessage });
+                            }
                             string fileExtension = Path.GetExtension(file.FileName);
                             string fileName = Guid.NewGuid().ToString() + fileExtension;
                             file.SaveAs(Path.Combine(Server.MapPath("~/files"), fileName));
@@ -240,6 +245,11 @@ namespace NorvoVio.Controllers
                     #region ----code to upload selected file for manual entry---
                     if (file != null)
                     {
+                        if (!CommonUtils.CommonUtils.ValidateFile(file.FileName))
+                        {
+                            objJobDetails.ErrorMessage = "Please attach an image or PDF file..!!";
+                            return RedirectToAction("TimeCardManualEntry", new { objJobDetails.ErrorMessage });
+                        }
                         Guid obj = Guid.NewGuid();
                         string fileExtension = Path.GetExtension(file.FileName);
                         string fileName = obj.ToString() + fileExtension;
@@ -318,6 +328,8 @@ namespace NorvoVio.Controllers
                     if (!ret)
                     {
                         commonUtils.WriteEvent("Could not saved SaveJobDetails (TimeCardManualEntry) in database (Post)", "I");
+                        objJobDetails.ErrorMessage = "Error occured.. Please try again..!!!";
+                        return RedirectToAction("TimeCardManualEntry", new { objJobDetails.ErrorMessage });
                     }
 
                     #region ---code to save taskId,lat and long,message,start date and end date into Db
@@ -345,6 +357,8 @@ namespace NorvoVio.Controllers
                     if (!res)
                     {
                         commonUtils.WriteEvent("Could not saved SaveTaskLogDetails in database (Post)", "I");
+                        objJobDetails.ErrorMessage = "Error occured.. Please try again..!!!";
+                        return RedirectToAction("TimeCardManualEntry", new { objJobDetails.ErrorMessage });
                     }
 
                     #endregion
@@ -357,6 +371,8 @@ namespace NorvoVio.Controllers
             catch (Exception ex)
             {
                 commonUtils.WriteEvent("Error occured in TimeCardManualEntry (Post)" + ex.Message + ex.StackTrace, "E");
+                objJobDetails.ErrorMessage = "Error occured.. Please try again..!!!";
+                return RedirectToAction("TimeCardManualEntry", new { objJobDetails.ErrorMessage });
             }
             objJobDetails.SuccessMessage = "YOUR JOB DETAILS SAVED SUCCESSFULLY..!!";
             return RedirectToAction("TimeCardManualEntry", new { objJobDetails.SuccessMessage });
@@ -393,7 +409,7 @@ namespace NorvoVio.Controllers
                 if (objtools != null)
                 {
                     string RoleId = Session["RoleID"].ToString();
-                    objtools.CreatedBy = Convert.ToInt32(RoleId);
+                    objtools.CreatedBy = Convert.ToInt32(Session["LogedUserID"]);
                     objtools.ModifiedDate = dt1;
                     objtools.Name = Session["Username"].ToString();
                     bool ret = sqlHelper.SaveTools(objtools);
@@ -533,7 +549,7 @@ namespace NorvoVio.Controllers
             try
             {
                 string jobDetailId = formCollection["jobDID"];
-                if (jobDetailId != "")
+                if (jobDetailId != "" && Session["LogedUserID"] != null)
                 {
                     if (Request.Files.Count > 0)
                     {
@@ -541,6 +557,10 @@ namespace NorvoVio.Controllers
                         foreach (string file in Request.Files)
                         {
                             HttpPostedFileBase objfile = Request.Files[file];
+                            if (!CommonUtils.CommonUtils.ValidateFile(objfile.FileName))
+                            {
+                                return Json(ret, JsonRequestBehavior.AllowGet);
+                            }
                             string fileExtension = Path.GetExtension(objfile.FileName);
                             string fileName = Guid.NewGuid().ToString() + fileExtension;
                             objfile.SaveAs(Path.Combine(Server.MapPath("~/files"), fileName));
@@ -621,7 +641,7 @@ namespace NorvoVio.Controllers
             {
                 if (Session["LogedUserID"] != null)
                 {
-                    UsersDet = sqlHelper.Getusers(id);
+                    UsersDet = sqlHelper.Getusers(Convert.ToInt32(Session["LogedUserID"]));
                 }
                 else
                 {
@@ -713,6 +733,7 @@ namespace NorvoVio.Controllers
                     if (!ret)
                     {
                         commonUtils.WriteEvent("Could not Update EmployeeProfile in database (Post)", "I");
+                        returnstatus = 0;
                     }
                 }
                 else
@@ -724,6 +745,7 @@ namespace NorvoVio.Controllers
             catch (Exception ex)
             {
                 commonUtils.WriteEvent("Error occured in UpdateEmployeeDetails in Tools" + ex.Message + ex.StackTrace, "E");
+                returnstatus = 0;
             }
             return Json(returnstatus, JsonRequestBehavior.AllowGet);
         }

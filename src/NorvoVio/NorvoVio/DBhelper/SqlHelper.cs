@@ -1811,7 +1811,7 @@ namespace NorvoVio.DBhelper
                     model.MaterialSummaryCost = Convert.ToDecimal(reader[7]);
                     model.OtherDescription = reader[8].ToString();
                     model.StartDate = Convert.ToDateTime(reader[9]);
-                    model.EndDate = Convert.ToDateTime(reader[10]);
+                    model.EndDate = reader[10] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader[10]);
                     model.JobTypeID = Convert.ToInt32(reader[11]);
                     model.Deleted = Convert.ToBoolean(reader[12]);
                     model.CreatedOn = Convert.ToDateTime(reader[13]);
