@@ -19,7 +19,7 @@ namespace NorvoVio.Controllers
 {
     public class SuperAdminController : Controller
     {
-        private const int randomNumber = 12345;
+        private const int existingTaskIdFactor = 12345;
         SqlHelper sqlHelper = new SqlHelper();
         CommonUtils.CommonUtils commonUtils = new CommonUtils.CommonUtils();
         #region SuperAdmin
@@ -717,11 +717,11 @@ namespace NorvoVio.Controllers
                             }
                         }
 
-                        int[] alreadyexisitedemps = objUsers.Where(x => x.TooldsArray.Contains(objTools.ToolID)).Select(x => x.UserID).ToArray();
-                        int[] alreadyexisitemsremoved = alreadyexisitedemps.Except(objTools.SelectedEmployeeIds).ToArray();
-                        int[] newempstobeadded = objTools.SelectedEmployeeIds.Except(alreadyexisitedemps).ToArray();
+                        int[] alreadyexistedemps = objUsers.Where(x => x.TooldsArray.Contains(objTools.ToolID)).Select(x => x.UserID).ToArray();
+                        int[] alreadyexistedempsremoved = alreadyexistedemps.Except(objTools.SelectedEmployeeIds).ToArray();
+                        int[] newempstobeadded = objTools.SelectedEmployeeIds.Except(alreadyexistedemps).ToArray();
 
-                        foreach (int item in alreadyexisitemsremoved)
+                        foreach (int item in alreadyexistedempsremoved)
                         {
                             int[] userTools = new int[0];
                             UsersModel userdetails = sqlHelper.Getuseridbytoolids(item);
@@ -1203,16 +1203,16 @@ namespace NorvoVio.Controllers
                                 objReports.Add(objTasksModel);
                             }
                         }
-                        TimeSpan totalambulance = TimeSpan.Zero;
+                        TimeSpan totalTime = TimeSpan.Zero;
                         foreach (HourlyReportsModel tasks in objReports)
                         {
                             if (!tasks.Equals("00:00"))
                             {
                                 TimeSpan time = tasks.Hours;
-                                totalambulance += time;
+                                totalTime += time;
                             }
                         }
-                        string temptime = totalambulance.ToString("hh\\:mm\\:ss");
+                        string temptime = totalTime.ToString("hh\\:mm\\:ss");
                         HourlyReportsModel localTask = new HourlyReportsModel();
                         localTask.TaskID = item.TaskID;
                         localTask.TaskName = item.TaskName;
@@ -1296,7 +1296,7 @@ namespace NorvoVio.Controllers
                 DateTime sDate = Convert.ToDateTime(startDate);
                 DateTime staDate = sDate.Date;
                 DateTime endate = staDate.AddDays(1);
-                int igJobId = 0;
+                int jobId = 0;
 
                 string userName = sqlHelper.GetUserName(uID);
 
@@ -1304,13 +1304,13 @@ namespace NorvoVio.Controllers
                 var Details = sqlHelper.GetJobDetailsByUserId(uID);
                 foreach (JobDetailsModel item in Details)
                 {
-                    if (item.JobDetailID == jID) igJobId = item.JobID;
+                    if (item.JobDetailID == jID) jobId = item.JobID;
                 }
-                string JobNumber = sqlHelper.GetJobNumberByJobID(Convert.ToInt32(igJobId));
+                string JobNumber = sqlHelper.GetJobNumberByJobID(jobId);
 
-                var returrnResult = sqlHelper.GetDailyworkreports(jID, uID, staDate, endate);
+                var returnResult = sqlHelper.GetDailyworkreports(jID, uID, staDate, endate);
 
-                 flag = GeneratePDF(returrnResult, userName, staDate, JobNumber);
+                 flag = GeneratePDF(returnResult, userName, staDate, JobNumber);
 
             }
             catch (Exception ex)
@@ -1695,9 +1695,9 @@ namespace NorvoVio.Controllers
                 int number = 0;
                 DateTime endDate = startDate.AddDays(7);
 
-                DateTime Fasttime = Convert.ToDateTime("0001-01-01 00:00:00");
+                DateTime nullDate = Convert.ToDateTime("0001-01-01 00:00:00");
 
-                var logs = sqlHelper.GetAllUserDetails().ToList().Select(t => t);
+                var users = sqlHelper.GetAllUserDetails().ToList().Select(t => t);
                 DataTable dt = new DataTable("Grid");
                 dt.Columns.AddRange(new DataColumn[9] { new DataColumn("Name"),
                                                        new DataColumn("Day 1"),
@@ -1708,31 +1708,31 @@ namespace NorvoVio.Controllers
                                                        new DataColumn("Day 6"),
                                                        new DataColumn("Day 7"),
                                                        new DataColumn("Total")});
-                foreach (var item in logs)
+                foreach (var item in users)
                 {
                     List<WeeklyReportLog> weekreport = new List<WeeklyReportLog>();
                     List<WeeklyUserData> objSeries = new List<WeeklyUserData>();
-                    var context = sqlHelper.JobTasksLogList().ToList().Where(t => item.UserID == t.CreatedBy && t.StartDate >= startDate && t.EndDate <= endDate);
+                    var taskLogs = sqlHelper.JobTasksLogList().ToList().Where(t => item.UserID == t.CreatedBy && t.StartDate >= startDate && t.EndDate <= endDate);
 
 
                     int i = 0;
                     int j = 0;
                     int count = 0;
-                    foreach (var context2 in context)
+                    foreach (var taskLog in taskLogs)
                     {
 
-                            if (context2.EndDate != Fasttime)
+                            if (taskLog.EndDate != nullDate)
                             {
                                 WeeklyReportLog tasks = new WeeklyReportLog();
                                 tasks.Name = item.FirstName;
-                                tasks.StartDate = context2.StartDate;
-                                tasks.EndDate = context2.EndDate;
+                                tasks.StartDate = taskLog.StartDate;
+                                tasks.EndDate = taskLog.EndDate;
                                 TimeSpan objTimeSpan = tasks.EndDate - tasks.StartDate;
                                 string Hours = objTimeSpan.Hours.ToString();
                                 tasks.Hours = Convert.ToInt32(Hours);
                                 string Minutes = objTimeSpan.Minutes.ToString();
                                 tasks.Minutes = Convert.ToInt32(Minutes);
-                                tasks.Duration = context2.Duration;
+                                tasks.Duration = taskLog.Duration;
                                 weekreport.Add(tasks);
 
                         }
@@ -1740,7 +1740,7 @@ namespace NorvoVio.Controllers
                     }
                     int index = 0;
                     //To Store Hours and Minutes
-                    string[] striks = new string[] { "No Work", "No Work", "No Work", "No Work", "No Work", "No Work", "No Work" };
+                    string[] dayHours = new string[] { "No Work", "No Work", "No Work", "No Work", "No Work", "No Work", "No Work" };
 
                     foreach (WeeklyReportLog weekrep in weekreport)
                     {
@@ -1757,23 +1757,23 @@ namespace NorvoVio.Controllers
                         {
                             if (weekrep.Hours == 0 && weekrep.Minutes == 0)
                             {
-                                striks[index++] = "0";
+                                dayHours[index++] = "0";
                             }
                             else if (weekrep.Hours <= 9 && weekrep.Minutes <= 9)
                             {
-                                striks[index++] = "0" + weekrep.Hours.ToString() + "Hrs : 0" + weekrep.Minutes.ToString() + "Mins";
+                                dayHours[index++] = "0" + weekrep.Hours.ToString() + "Hrs : 0" + weekrep.Minutes.ToString() + "Mins";
                             }
                             else if (weekrep.Hours <= 9)
                             {
-                                striks[index++] = "0 : " + weekrep.Hours.ToString() + "Hrs : " + weekrep.Minutes.ToString() + "Mins";
+                                dayHours[index++] = "0 : " + weekrep.Hours.ToString() + "Hrs : " + weekrep.Minutes.ToString() + "Mins";
                             }
                             else if (weekrep.Minutes <= 9)
                             {
-                                striks[index++] = weekrep.Hours.ToString() + "Hrs : 0 " + weekrep.Minutes.ToString() + "Mins";
+                                dayHours[index++] = weekrep.Hours.ToString() + "Hrs : 0 " + weekrep.Minutes.ToString() + "Mins";
                             }
                             else
                             {
-                                striks[index++] = weekrep.Hours.ToString() + " Hrs : " + weekrep.Minutes.ToString() + "Mins";
+                                dayHours[index++] = weekrep.Hours.ToString() + " Hrs : " + weekrep.Minutes.ToString() + "Mins";
 
                             }
 
@@ -1789,28 +1789,28 @@ namespace NorvoVio.Controllers
                             if (i == 0 && j == 0)
                             {
                                 number++;
-                                dt.Rows.Add(weekrep.Name, striks[0], striks[1], striks[2], striks[3], striks[4], striks[5], striks[6], "0");
+                                dt.Rows.Add(weekrep.Name, dayHours[0], dayHours[1], dayHours[2], dayHours[3], dayHours[4], dayHours[5], dayHours[6], "0");
                             }
                             else if (i <= 9 && j <= 9)
                             {
                                 number++;
-                                dt.Rows.Add(weekrep.Name, striks[0], striks[1], striks[2], striks[3], striks[4], striks[5], striks[6], "0" + i.ToString() + " Hrs : 0" + j.ToString() + " Mins");
+                                dt.Rows.Add(weekrep.Name, dayHours[0], dayHours[1], dayHours[2], dayHours[3], dayHours[4], dayHours[5], dayHours[6], "0" + i.ToString() + " Hrs : 0" + j.ToString() + " Mins");
                             }
 
                             else if (i <= 9)
                             {
                                 number++;
-                                dt.Rows.Add(weekrep.Name, striks[0], striks[1], striks[2], striks[3], striks[4], striks[5], striks[6], "0" + i.ToString() + " Hrs : " + j.ToString() + " Mins");
+                                dt.Rows.Add(weekrep.Name, dayHours[0], dayHours[1], dayHours[2], dayHours[3], dayHours[4], dayHours[5], dayHours[6], "0" + i.ToString() + " Hrs : " + j.ToString() + " Mins");
                             }
                             else if (j <= 9)
                             {
                                 number++;
-                                dt.Rows.Add(weekrep.Name, striks[0], striks[1], striks[2], striks[3], striks[4], striks[5], striks[6], i.ToString() + " Hrs : 0" + j.ToString() + " Mins");
+                                dt.Rows.Add(weekrep.Name, dayHours[0], dayHours[1], dayHours[2], dayHours[3], dayHours[4], dayHours[5], dayHours[6], i.ToString() + " Hrs : 0" + j.ToString() + " Mins");
                             }
                             else
                             {
                                 number++;
-                                dt.Rows.Add(weekrep.Name, striks[0], striks[1], striks[2], striks[3], striks[4], striks[5], striks[6], i.ToString() + " Hrs : " + j.ToString() + " Mins");
+                                dt.Rows.Add(weekrep.Name, dayHours[0], dayHours[1], dayHours[2], dayHours[3], dayHours[4], dayHours[5], dayHours[6], i.ToString() + " Hrs : " + j.ToString() + " Mins");
                             }
                         }
                     }
@@ -2114,12 +2114,12 @@ namespace NorvoVio.Controllers
                     int localJob = Convert.ToInt32(TempData["ID"]);
                     UsersModel userdetails = sqlHelper.Getuseridbytoolids(localJob);
 
-                    List<int> abc = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
+                    List<int> userTools = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
 
-                    List<int> removetools = abc.Where(s => ToolName.Contains(s)).ToList();
-                    abc.AddRange(ToolName);
+                    List<int> removetools = userTools.Where(s => ToolName.Contains(s)).ToList();
+                    userTools.AddRange(ToolName);
 
-                    List<int> result = abc.Except(removetools).ToList();
+                    List<int> result = userTools.Except(removetools).ToList();
                     ToolIds = String.Join(", ", result.ToArray().Where(n => n > 0).ToArray());
                     if (result.Count == 0)
                     {
@@ -2173,13 +2173,13 @@ namespace NorvoVio.Controllers
                     }
                     else
                     {
-                        List<int> abc = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
+                        List<int> userTools = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
 
-                        List<int> removetools = abc.Where(s => ToolName.Contains(s)).ToList();
+                        List<int> removetools = userTools.Where(s => ToolName.Contains(s)).ToList();
 
-                        abc.AddRange(ToolName);
+                        userTools.AddRange(ToolName);
 
-                        List<int> result1 = abc.Except(removetools).ToList();
+                        List<int> result1 = userTools.Except(removetools).ToList();
                         string toolids = String.Join(",", result1.DefaultIfEmpty(0).Select(n => n.ToString()).ToArray());
 
                         result = sqlHelper.Updatetoolsinjobmodel(toolids, EmployeeDetails.UserID);
@@ -2334,7 +2334,7 @@ namespace NorvoVio.Controllers
                     List<PreTasksModel> pretasklist = new List<PreTasksModel>();
                     foreach (var item in localTaskList)
                     {
-                        pretasklist.Add(new PreTasksModel() { PreTaskID = (item.TaskID * randomNumber), PreTaskName = item.TaskName, PreTaskDescription = item.TaskDescription });
+                        pretasklist.Add(new PreTasksModel() { PreTaskID = (item.TaskID * existingTaskIdFactor), PreTaskName = item.TaskName, PreTaskDescription = item.TaskDescription });
                     }
                     objJobs.lstExistingTasks = pretasklist;
 
@@ -2400,7 +2400,7 @@ namespace NorvoVio.Controllers
                         var ress = PreTaskID.Where(t => !objJobs.lstExistingTasks.Any(et => et.PreTaskID == t));
                         foreach (var item in existingprtask)
                         {
-                            sqlHelper.DeleteTaskbyId(item.PreTaskID / randomNumber);
+                            sqlHelper.DeleteTaskbyId(item.PreTaskID / existingTaskIdFactor);
                         }
                         string taskresult = String.Join(",", ress.Select(n => n.ToString()).ToArray());
 
@@ -2560,14 +2560,12 @@ namespace NorvoVio.Controllers
                     if (!resultDB)
                     {
                         commonUtils.WriteEvent("Could not Update JobProfile in database (Post)", "I");
-                        string kk = "";
-                        return Json(kk, JsonRequestBehavior.AllowGet);
+                        return Json("", JsonRequestBehavior.AllowGet);
                     }
                 }
                 else
                 {
-                    string kk = "";
-                    return Json(kk, JsonRequestBehavior.AllowGet);
+                    return Json("", JsonRequestBehavior.AllowGet);
                 }
             }
 

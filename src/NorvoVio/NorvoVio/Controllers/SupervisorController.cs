@@ -139,14 +139,14 @@ namespace NorvoVio.Controllers
                 admin.AttachmentFilePath = attachment;
                 admin.ReApprove = 0;
                 admin.JobNumber = jobnumber;
-                bool defaultReason = sqlHelper.SaveAdminNotification(admin);
-                if (!defaultReason)
+                bool isReasonSaved = sqlHelper.SaveAdminNotification(admin);
+                if (!isReasonSaved)
                 {
                     commonUtils.WriteEvent("Could not saved SaveAdminNotification in database (Post)", "I");
                 }
                
-                bool defaultapprove = sqlHelper.UpdateApprovalJobDetails(JobdIds, 2);
-                if (!defaultapprove)
+                bool isDenied = sqlHelper.UpdateApprovalJobDetails(JobdIds, 2);
+                if (!isDenied)
                 {
                     commonUtils.WriteEvent("Could not saved UpdateApprovalJobDetails in database (Post)", "I");
                 }
@@ -154,7 +154,7 @@ namespace NorvoVio.Controllers
 
 
 
-                Isdeny = defaultReason;
+                Isdeny = isReasonSaved;
 
             }
             catch (Exception ex)
@@ -285,8 +285,8 @@ namespace NorvoVio.Controllers
                     commonUtils.WriteEvent("Could not saved UpdateApprovalJobDetails in database (Post)", "I");
                 }
                
-                bool yesreject = sqlHelper.UpdateApprovalAdminNotification(id, 1);
-                if (!yesreject)
+                bool isReApproved = sqlHelper.UpdateApprovalAdminNotification(id, 1);
+                if (!isReApproved)
                 {
                     commonUtils.WriteEvent("Could not saved UpdateApprovalAdminNotification in database (Post)", "I");
                 }
@@ -420,8 +420,8 @@ namespace NorvoVio.Controllers
                 {
                     return RedirectToAction("Login", "Login");
                 }
-                var admin = sqlHelper.updatedsupervisordetails(objsuper);
-                if (!admin)
+                var isUpdated = sqlHelper.updatedsupervisordetails(objsuper);
+                if (!isUpdated)
                 {
                     commonUtils.WriteEvent("Could not update pretasks Details in database (Post)", "I");
                 }

@@ -714,15 +714,15 @@ namespace NorvoVio.Controllers
 
                     Tools = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
 
-                    List<int> ExpectedResult = Tools.Where(s => ToolName.Contains(s)).ToList();
+                    List<int> removetools = Tools.Where(s => ToolName.Contains(s)).ToList();
 
                     Tools.AddRange(ToolName);
 
-                    List<int> ActualResult = Tools.Except(ExpectedResult).ToList();
+                    List<int> result = Tools.Except(removetools).ToList();
 
-                    finaltools = string.Join(", ", ActualResult.Where(n => n > 0).ToArray());
+                    finaltools = string.Join(", ", result.Where(n => n > 0).ToArray());
 
-                    if (ActualResult.Count == 0)
+                    if (result.Count == 0)
                     {
                         finaltools = "0";
                     }
