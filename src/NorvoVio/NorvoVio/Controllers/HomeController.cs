@@ -11,7 +11,6 @@ public class HomeController : Controller
     { 
         public ActionResult Index() 
         {
-           string s = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); 
                return View();
             }
         

@@ -42,7 +42,7 @@ namespace NorvoVio.Controllers
                         Email = Username;
                     }
                     
-                    Session["LogedUserName"] = Username.ToString();
+                    Session["LogedUserName"] = Username;
 
                     UsersModel objUsersmodel = sqlHelper.GetUserDetails(Username, Password, Email);
                     if(objUsersmodel != null)
@@ -57,8 +57,8 @@ namespace NorvoVio.Controllers
                             int RoleId = objUsersmodel.RoleID;
                             remove_Anonymous_Cookies();
                             Session["RoleID"] = objUsersmodel.RoleID.ToString();
-                            Session["Username"] = objUsersmodel.FirstName.ToString();
-                            Session["ImagePath"] = objUsersmodel.ImagePath.ToString();
+                            Session["Username"] = objUsersmodel.FirstName;
+                            Session["ImagePath"] = objUsersmodel.ImagePath;
                             if (RoleId == 1)
                             {
                                 Session["Admin"] = Convert.ToString(objUsersmodel.UserID);

@@ -232,11 +232,11 @@ namespace NorvoVio.Controllers
                     mm.IsBodyHtml = true;
                     SmtpClient smtpClient = new SmtpClient();
                     smtpClient.Host = Properties.Settings.Default.SmtpHost;
-                    smtpClient.EnableSsl = Convert.ToBoolean(Properties.Settings.Default.SmtpSSL);
+                    smtpClient.EnableSsl = Properties.Settings.Default.SmtpSSL;
                     NetworkCredential NetworkCred = new NetworkCredential(Properties.Settings.Default.SmptUsername, Properties.Settings.Default.SmtpPassword);
                     smtpClient.UseDefaultCredentials = false;
                     smtpClient.Credentials = NetworkCred;
-                    smtpClient.Port = Convert.ToInt32(Properties.Settings.Default.SmtpPort);
+                    smtpClient.Port = Properties.Settings.Default.SmtpPort;
                     await smtpClient.SendMailAsync(mm);
                     
                 }

@@ -1212,15 +1212,13 @@ namespace NorvoVio.Controllers
                                 totalTime += time;
                             }
                         }
-                        string temptime = totalTime.ToString("hh\\:mm\\:ss");
                         HourlyReportsModel localTask = new HourlyReportsModel();
                         localTask.TaskID = item.TaskID;
                         localTask.TaskName = item.TaskName;
-                        localTask.Duration = temptime;
+                        localTask.Duration = totalTime.ToString("hh\\:mm\\:ss");
                        
 
                         objTask.Add(localTask);
-                        temptime = "";
                                 objReports = new List<HourlyReportsModel>();
 
                     }
@@ -1384,11 +1382,9 @@ namespace NorvoVio.Controllers
                         totalTime += time;
                     }
                 }
-                string temptime = totalTime.ToString("hh\\:mm\\:ss");
-
                 string tableData = htmlTableConverter.ToHtmlTable(lstDaily);
 
-                string logoUrl = Settings.Default.NorvovioLogo.ToString();
+                string logoUrl = Settings.Default.NorvovioLogo;
                 string pageData = string.Empty;
 
                 using (StreamReader sr = new StreamReader(Path.Combine(HttpRuntime.AppDomainAppPath, "Views/PdfPage.html")))
@@ -1401,7 +1397,7 @@ namespace NorvoVio.Controllers
                 pageData = pageData.Replace("{#date-time#}", date.ToString());
                 pageData = pageData.Replace("{#job-number#}", JobNumber);
                 pageData = pageData.Replace("{#table-data#}", tableData);
-                pageData = pageData.Replace("{#total-hours#}", temptime);
+                pageData = pageData.Replace("{#total-hours#}", totalTime.ToString("hh\\:mm\\:ss"));
                 //For File Path
                 path = Server.MapPath("~/files/" + "NorvoVio_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".pdf");
                 string filename = Path.GetFileName(path);
@@ -1527,7 +1523,7 @@ namespace NorvoVio.Controllers
                 SmtpClient smtp = new SmtpClient();
 
                 smtp.Host = Settings.Default.SmtpHost;
-                smtp.Port = Convert.ToInt32(Settings.Default.SmtpPort);
+                smtp.Port = Settings.Default.SmtpPort;
                 smtp.UseDefaultCredentials = false;
                 smtp.Credentials = new NetworkCredential() { UserName = Settings.Default.SmptUsername, Password = Settings.Default.SmtpPassword };
                 smtp.Send(mailMessage);
@@ -1557,11 +1553,11 @@ namespace NorvoVio.Controllers
 
                 SmtpClient smtp = new SmtpClient();
                 smtp.Host = Settings.Default.SmtpHost;
-                smtp.EnableSsl = Convert.ToBoolean(Settings.Default.SmtpSSL);
+                smtp.EnableSsl = Settings.Default.SmtpSSL;
                 NetworkCredential NetworkCred = new NetworkCredential(Settings.Default.SmptUsername, Settings.Default.SmtpPassword);
                 smtp.UseDefaultCredentials = false;
                 smtp.Credentials = NetworkCred;
-                smtp.Port = Convert.ToInt32(Settings.Default.SmtpPort);
+                smtp.Port = Settings.Default.SmtpPort;
                 smtp.Send(mailMessage);
             }
         }
@@ -1728,10 +1724,8 @@ namespace NorvoVio.Controllers
                                 tasks.StartDate = taskLog.StartDate;
                                 tasks.EndDate = taskLog.EndDate;
                                 TimeSpan objTimeSpan = tasks.EndDate - tasks.StartDate;
-                                string Hours = objTimeSpan.Hours.ToString();
-                                tasks.Hours = Convert.ToInt32(Hours);
-                                string Minutes = objTimeSpan.Minutes.ToString();
-                                tasks.Minutes = Convert.ToInt32(Minutes);
+                                tasks.Hours = objTimeSpan.Hours;
+                                tasks.Minutes = objTimeSpan.Minutes;
                                 tasks.Duration = taskLog.Duration;
                                 weekreport.Add(tasks);
 
@@ -2625,7 +2619,7 @@ namespace NorvoVio.Controllers
 
                 string tablegrage = htmlTableConverter.ToHtmlTable(lstDaily);
 
-                string logoUrl = Settings.Default.NorvovioLogo.ToString();
+                string logoUrl = Settings.Default.NorvovioLogo;
                 string pageData = string.Empty;
 
                 using (StreamReader sr = new StreamReader(Path.Combine(HttpRuntime.AppDomainAppPath, "Views/pdfPageone.html")))

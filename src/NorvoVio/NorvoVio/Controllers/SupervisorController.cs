@@ -32,7 +32,7 @@ namespace NorvoVio.Controllers
                 {
                     if (msg.SuccessMessage != null)
                     {
-                        ViewData["successmessage"] = msg.SuccessMessage.ToString();
+                        ViewData["successmessage"] = msg.SuccessMessage;
                     }
                     Listofproject = sqlHelper.GetJobDetailsToApprovewithtasklogs();
                 }
@@ -318,29 +318,28 @@ namespace NorvoVio.Controllers
                 mm.IsBodyHtml               = true;
                 SmtpClient smtp             = new SmtpClient();
                 smtp.Host                   = Properties.Settings.Default.SmtpHost;
-                smtp.EnableSsl              = Convert.ToBoolean(Properties.Settings.Default.SmtpSSL);
+                smtp.EnableSsl              = Properties.Settings.Default.SmtpSSL;
                 NetworkCredential networkCredential = new NetworkCredential(Properties.Settings.Default.SmptUsername, Properties.Settings.Default.SmtpPassword);
                 smtp.UseDefaultCredentials  = false;
                 smtp.Credentials            = networkCredential;
-                smtp.Port                   = Convert.ToInt32(Properties.Settings.Default.SmtpPort);
+                smtp.Port                   = Properties.Settings.Default.SmtpPort;
                 smtp.Send(mm);
             }
         }
         [HttpGet]
         public ActionResult ShowImage(int adminId, string endDate = "", string reason = "", string jobNumber = "", string startDate = "", string jobName = "", string jobType = "", string jobTask = "", string path = "", string id = "", string userName = "")
         {
-            int adminID =Convert.ToInt32(adminId);
-            ViewData["UserId"] = adminID;
-            ViewData["EndDate"] = endDate.ToString();
-            ViewData["userName"] = userName.ToString();
-            ViewData["Image"] = path.ToString();
-            ViewData["Id"] = id.ToString();
-            ViewData["StartDate"] = startDate.ToString();
-            ViewData["JobNumber"] = jobNumber.ToString();
-            ViewData["JobName"] = jobName.ToString();
-            ViewData["JobType"] = jobType.ToString();
-            ViewData["JobTask"] = jobTask.ToString();
-            ViewData["Reason"] = reason.ToString();
+            ViewData["UserId"] = adminId;
+            ViewData["EndDate"] = endDate;
+            ViewData["userName"] = userName;
+            ViewData["Image"] = path;
+            ViewData["Id"] = id;
+            ViewData["StartDate"] = startDate;
+            ViewData["JobNumber"] = jobNumber;
+            ViewData["JobName"] = jobName;
+            ViewData["JobType"] = jobType;
+            ViewData["JobTask"] = jobTask;
+            ViewData["Reason"] = reason;
 
             return View();
         }
