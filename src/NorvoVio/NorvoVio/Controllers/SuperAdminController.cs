@@ -637,7 +637,7 @@ namespace NorvoVio.Controllers
                     }
                     if (objJobs.JobID > 0)
                     {
-                        ClientModel objClientmodel = sqlHelper.GetCilentNameById(objJobs.ClientID);
+                        ClientModel objClientmodel = sqlHelper.GetClientNameById(objJobs.ClientID);
                         objJobs.Client = objClientmodel.ClientName;
                         string RoleId = Session["RoleID"].ToString();
                         objJobs.ModifiedBy = Convert.ToInt32(RoleId);
@@ -724,27 +724,27 @@ namespace NorvoVio.Controllers
                         foreach (int item in alreadyexistedempsremoved)
                         {
                             int[] userTools = new int[0];
-                            UsersModel userdetails = sqlHelper.Getuseridbytoolids(item);
+                            UsersModel userdetails = sqlHelper.GetToolIdsByUserId(item);
                             userTools = userdetails.ToolIds.Split(',').Select(int.Parse).ToArray();
 
                             int[] modifiedTools = userTools.Except(new int[] { objTools.ToolID }).ToArray();
 
                             string toolids = String.Join(",", modifiedTools.DefaultIfEmpty(0).Select(n => n.ToString()).ToArray());
 
-                            result = sqlHelper.Updatetoolsinjobmodel(toolids, item);
+                            result = sqlHelper.UpdateToolIdsAndReturnDate(toolids, item);
                         }
 
                         foreach (int item in newempstobeadded)
                         {
                             List<int> userTools = new List<int>();
-                            UsersModel userdetails = sqlHelper.Getuseridbytoolids(item);
+                            UsersModel userdetails = sqlHelper.GetToolIdsByUserId(item);
                             userTools = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
                             userTools.Add(objTools.ToolID);
                             string toolids = String.Join(",", userTools.Select(n => n.ToString()).ToArray());
 
                             
 
-                            result = sqlHelper.Updatetoolsinjobmodel(toolids, item);
+                            result = sqlHelper.UpdateToolIdsAndReturnDate(toolids, item);
                         }
                     }
                     else
@@ -887,7 +887,7 @@ namespace NorvoVio.Controllers
 
                     //Check existed Inventry number.
 
-                    var Exist = sqlHelper.CheckExistedInventryumber(objtools.InventryNumber);
+                    var Exist = sqlHelper.CheckExistedInventryNumber(objtools.InventryNumber);
                     if (Exist > 0)
                     {
                         objtools.Erromsg = "Inventry number already exist please try different Inventry number..!!";
@@ -921,7 +921,7 @@ namespace NorvoVio.Controllers
             {
                 if (Session["LogedUserID"] != null)
                 {
-                    objGarageDetails = sqlHelper.GetGaragdetails();
+                    objGarageDetails = sqlHelper.GetGaragedetails();
                 }
                 else
                 {
@@ -1102,7 +1102,7 @@ namespace NorvoVio.Controllers
                     DateTime sDate = Convert.ToDateTime(startDate);
                     DateTime eDate = Convert.ToDateTime(endDate);
 
-                    objFilterReports = sqlHelper.GenerateRepots(sDate, eDate);
+                    objFilterReports = sqlHelper.GenerateReports(sDate, eDate);
 
                     var result = Export(objFilterReports);
 
@@ -2106,7 +2106,7 @@ namespace NorvoVio.Controllers
                 if (Session["LogedUserID"] != null)
                 {
                     int localJob = Convert.ToInt32(TempData["ID"]);
-                    UsersModel userdetails = sqlHelper.Getuseridbytoolids(localJob);
+                    UsersModel userdetails = sqlHelper.GetToolIdsByUserId(localJob);
 
                     List<int> userTools = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
 
@@ -2119,7 +2119,7 @@ namespace NorvoVio.Controllers
                     {
                         ToolIds = "0";
                     }
-                    bool resultDB = sqlHelper.Updatetoolsinjobmodel(ToolIds, localJob);
+                    bool resultDB = sqlHelper.UpdateToolIdsAndReturnDate(ToolIds, localJob);
                     if (!resultDB)
                     {
                         commonUtils.WriteEvent("Could not Update JobProfile in database (Post)", "I");
@@ -2158,11 +2158,11 @@ namespace NorvoVio.Controllers
                         return Json(flag, JsonRequestBehavior.AllowGet);
                     }
 
-                    UsersModel userdetails = sqlHelper.Getuseridbytoolids(EmployeeDetails.UserID);
+                    UsersModel userdetails = sqlHelper.GetToolIdsByUserId(EmployeeDetails.UserID);
                     if (userdetails.ToolIds == "0")
                     {
                         string toolids = String.Join(",", ToolName.Select(n => n.ToString()).ToArray());
-                        result = sqlHelper.Updatetoolsinjobmodel(toolids, EmployeeDetails.UserID);
+                        result = sqlHelper.UpdateToolIdsAndReturnDate(toolids, EmployeeDetails.UserID);
 
                     }
                     else
@@ -2176,7 +2176,7 @@ namespace NorvoVio.Controllers
                         List<int> result1 = userTools.Except(removetools).ToList();
                         string toolids = String.Join(",", result1.DefaultIfEmpty(0).Select(n => n.ToString()).ToArray());
 
-                        result = sqlHelper.Updatetoolsinjobmodel(toolids, EmployeeDetails.UserID);
+                        result = sqlHelper.UpdateToolIdsAndReturnDate(toolids, EmployeeDetails.UserID);
 
                     }
                     if (!result)
@@ -2268,7 +2268,7 @@ namespace NorvoVio.Controllers
 
                     string RoleId = Session["RoleID"].ToString();
                     objJobs.CreatedBy = Convert.ToInt32(RoleId);
-                    ClientModel objClientmodel = sqlHelper.GetCilentNameById(objJobs.ClientID);
+                    ClientModel objClientmodel = sqlHelper.GetClientNameById(objJobs.ClientID);
                     objJobs.Client = objClientmodel.ClientName;
 
                     JobTypesModel objJobTypeModel = sqlHelper.Getjobtype(objJobs.JobTypeID);
@@ -2372,7 +2372,7 @@ namespace NorvoVio.Controllers
 
                     if (objJobs.JobID > 0)
                     {
-                        ClientModel objClientmodel = sqlHelper.GetCilentNameById(objJobs.ClientID);
+                        ClientModel objClientmodel = sqlHelper.GetClientNameById(objJobs.ClientID);
                         objJobs.Client = objClientmodel.ClientName;
                         string RoleId = Session["RoleID"].ToString();
                         objJobs.ModifiedBy = Convert.ToInt32(RoleId);
@@ -2437,7 +2437,7 @@ namespace NorvoVio.Controllers
             {
                 if (Session["LogedUserID"] != null)
                 {
-                    alltasks = sqlHelper.jobinnumberoftasks(id);
+                    alltasks = sqlHelper.GetTasksInJob(id);
                 }
                 else
                 {
@@ -2550,7 +2550,7 @@ namespace NorvoVio.Controllers
                     {
                         ToolIds = String.Join(",", ToolName.Select(n => n.ToString()).ToArray());
                     }
-                    bool resultDB = sqlHelper.Updatetoolsinjobmodel(ToolIds, ID);
+                    bool resultDB = sqlHelper.UpdateToolIdsAndReturnDate(ToolIds, ID);
                     if (!resultDB)
                     {
                         commonUtils.WriteEvent("Could not Update JobProfile in database (Post)", "I");
@@ -2588,7 +2588,7 @@ namespace NorvoVio.Controllers
                 if (Session["LogedUserID"] != null)
                 {
                     List<GarageDetails> lstDaily = new List<GarageDetails>();
-                    lstDaily = sqlHelper.GetGararagepdf();
+                    lstDaily = sqlHelper.GetGaragepdf();
 
                     path = GeneratePDFGarageprofile(lstDaily);
 

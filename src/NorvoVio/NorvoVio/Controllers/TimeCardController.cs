@@ -323,7 +323,7 @@ namespace NorvoVio.Controllers
                     }
                     #endregion
 
-                    bool ret = sqlHelper.SaveManaulEntryJobDetails(objJobDetails);
+                    bool ret = sqlHelper.SaveManualEntryJobDetails(objJobDetails);
 
                     if (!ret)
                     {
@@ -710,7 +710,7 @@ namespace NorvoVio.Controllers
                     List<int> Tools;
                     #region -----code to check whether cloned data exists or not
                     bool ret = false;
-                    UsersModel userdetails = sqlHelper.Getuseridbytoolids(LogedUserID);
+                    UsersModel userdetails = sqlHelper.GetToolIdsByUserId(LogedUserID);
 
                     Tools = userdetails.ToolIds.Split(',').Select(int.Parse).ToList();
 

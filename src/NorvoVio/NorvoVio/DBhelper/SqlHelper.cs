@@ -41,12 +41,12 @@ namespace NorvoVio.DBhelper
             {
                 using (conn)
                 {
-                    var userName = "Select count(*) from Users where Email = @Email";
+                    var query = "Select count(*) from Users where Email = @Email";
                     conn = new MySqlConnection(connString);
                     MySqlCommand cmd = new MySqlCommand();
                     cmd.Connection = conn;
                     cmd.Connection.Open();
-                    cmd.CommandText = userName;
+                    cmd.CommandText = query;
                     cmd.Parameters.AddWithValue("@Email", email);
                     int result = Convert.ToInt32(cmd.ExecuteScalar());
                     cmd.Connection.Close();
@@ -81,21 +81,21 @@ namespace NorvoVio.DBhelper
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
             try
             {
-                string useremail = "";
+                string query = "";
                 if(email != "")
                 {
-                    useremail = string.Format("Select * from Users where Email = @Email and Password = @Password");
+                    query = string.Format("Select * from Users where Email = @Email and Password = @Password");
                 }
                 else
                 {
-                    useremail = string.Format("Select * from Users where FirstName = @FirstName and Password = @Password");
+                    query = string.Format("Select * from Users where FirstName = @FirstName and Password = @Password");
                 }
                 
                 conn = new MySqlConnection(connString);
                 MySqlCommand cmd = new MySqlCommand();
                 cmd.Connection = conn;
                 cmd.Connection.Open();
-                cmd.CommandText = useremail;
+                cmd.CommandText = query;
                 if (email != "")
                 {
                     MySqlParameter parameter = new MySqlParameter("@Email", email);
@@ -573,7 +573,7 @@ namespace NorvoVio.DBhelper
         /// </summary>
         /// <param name="objJobDetails"></param>
         /// <returns></returns>
-        public bool SaveManaulEntryJobDetails(JobDetailsModel objJobDetails)
+        public bool SaveManualEntryJobDetails(JobDetailsModel objJobDetails)
         {
             var status = false;
             int approval = 0;
@@ -2013,7 +2013,7 @@ namespace NorvoVio.DBhelper
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public ClientModel GetCilentNameById(int id)
+        public ClientModel GetClientNameById(int id)
         {
             ClientModel model = null;
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
@@ -2037,14 +2037,14 @@ namespace NorvoVio.DBhelper
                 cmd.Connection.Close();
                 if (model == null)
                 {
-                    commonUtils.WriteEvent("GetCilentNameById is null ", "I");
+                    commonUtils.WriteEvent("GetClientNameById is null ", "I");
                     return model;
                 }
 
             }
             catch (Exception ex)
             {
-                commonUtils.WriteEvent("Error occured in GetCilentNameById " + ex.Message + ex.StackTrace, "E");
+                commonUtils.WriteEvent("Error occured in GetClientNameById " + ex.Message + ex.StackTrace, "E");
                 return model;
             }
             return model;
@@ -2853,7 +2853,7 @@ namespace NorvoVio.DBhelper
                 if (int.TryParse(s, out num)) yield return num;
             }
         }
-        public List<UsersModel> GetGaragdetails()
+        public List<UsersModel> GetGaragedetails()
         {
             var employees = new List<UsersModel>();            
             try
@@ -2877,8 +2877,7 @@ namespace NorvoVio.DBhelper
                         model.Username = FirstName + LastName;                       
                         model.CreatedOn = Convert.ToDateTime(reader[3]);
                         model.ToolIds = reader[4].ToString();                        
-                        var dt = Convert.ToDateTime(reader[5]);
-                        model.RetunDate = dt;
+                        model.RetunDate = Convert.ToDateTime(reader[5]);
                         IEnumerable<string> toolscount = model.ToolIds.Split(',').AsEnumerable<string>();
                         model.count = toolscount.Count(s => s != "0");
                         employees.Add(model);
@@ -3089,7 +3088,7 @@ namespace NorvoVio.DBhelper
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public List<TasksModel> jobinnumberoftasks(int id)
+        public List<TasksModel> GetTasksInJob(int id)
         {
             var employees = new List<TasksModel>();
             try
@@ -3124,7 +3123,7 @@ namespace NorvoVio.DBhelper
             }
             catch (Exception ex)
             {
-                commonUtils.WriteEvent("Exception occured in : jobinnumberoftasks " + ex.Message + ex.StackTrace, "E");
+                commonUtils.WriteEvent("Exception occured in : GetTasksInJob " + ex.Message + ex.StackTrace, "E");
             }
             return employees;
         }
@@ -3282,11 +3281,11 @@ namespace NorvoVio.DBhelper
             return employee;
         }
         /// <summary>
-        /// Getting users by Tool ID
+        /// Getting tool ids by User ID
         /// </summary>
         /// <param name="UserID"></param>
         /// <returns></returns>
-        public UsersModel Getuseridbytoolids(int UserID)
+        public UsersModel GetToolIdsByUserId(int UserID)
         {
             var employee = new UsersModel();
             try
@@ -3379,7 +3378,7 @@ namespace NorvoVio.DBhelper
         /// <param name="toolids"></param>
         /// <param name="id"></param>
         /// <returns></returns>
-        public bool Updatetoolsinjobmodel(string toolids,int id)
+        public bool UpdateToolIdsAndReturnDate(string toolids,int id)
         {
             bool status = false;
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
@@ -3473,8 +3472,7 @@ namespace NorvoVio.DBhelper
         //Reports
         public List<ReportsModel> GetReports()
         {
-            var use = "01-01-0001 00:00:00";
-            var date = Convert.ToDateTime(use);
+            var date = Convert.ToDateTime("01-01-0001 00:00:00");
             List<ReportsModel> list = new List<ReportsModel>();
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
             try
@@ -3519,8 +3517,8 @@ namespace NorvoVio.DBhelper
                     else
                     {
                         model.Hours = model.EndDate.Subtract(model.StartDate);
-                        var a = DaysBetween(model.StartDate, model.EndDate);
-                        if (a > 1)
+                        var days = DaysBetween(model.StartDate, model.EndDate);
+                        if (days > 1)
                         {
                             model.Duration = model.Hours.ToString() + " days/hr/mm/ss";
                         }
@@ -3557,10 +3555,9 @@ namespace NorvoVio.DBhelper
         /// <param name="Startdate"></param>
         /// <param name="Enddate"></param>
         /// <returns></returns>
-        public List<ReportsModel> GenerateRepots(DateTime Startdate,DateTime Enddate)
+        public List<ReportsModel> GenerateReports(DateTime Startdate,DateTime Enddate)
         {
-            var use = "01-01-0001 00:00:00";
-            var date = Convert.ToDateTime(use);
+            var date = Convert.ToDateTime("01-01-0001 00:00:00");
             List<ReportsModel> list = new List<ReportsModel>();
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
             try
@@ -3608,8 +3605,8 @@ namespace NorvoVio.DBhelper
                     else
                     {
                         model.Hours = model.EndDate.Subtract(model.StartDate);
-                        var a = DaysBetween(model.StartDate, model.EndDate);
-                        if (a > 1)
+                        var days = DaysBetween(model.StartDate, model.EndDate);
+                        if (days > 1)
                         {
                             model.Duration = model.Hours.ToString() + " days/hr/mm/ss";
                         }
@@ -3641,7 +3638,7 @@ namespace NorvoVio.DBhelper
             return list;
         }
         //Garage Reports Pdf
-        public List<GarageDetails> GetGararagepdf()
+        public List<GarageDetails> GetGaragepdf()
         {
             var employees = new List<GarageDetails>();
             try
@@ -3666,8 +3663,7 @@ namespace NorvoVio.DBhelper
                         IEnumerable<string> toolscount = ToolIds.Split(',').AsEnumerable<string>();
                         model.NumberOfTools = toolscount.Count(s => s != "0");
                         model.ToolTakenDate = Convert.ToDateTime(reader[3]);
-                        var ddate = Convert.ToDateTime(reader[4]);
-                        model.ToolReturnDate = ddate;
+                        model.ToolReturnDate = Convert.ToDateTime(reader[4]);
                         employees.Add(model);
 
                     }
@@ -3687,8 +3683,7 @@ namespace NorvoVio.DBhelper
         //Hourly report
         public List<HourlyReportsModel> HourReport(int jid)
         {
-            var use = "01-01-0001 00:00:00";
-            var date = Convert.ToDateTime(use);
+            var date = Convert.ToDateTime("01-01-0001 00:00:00");
             List<HourlyReportsModel> list = new List<HourlyReportsModel>();
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
             try
@@ -3718,8 +3713,8 @@ namespace NorvoVio.DBhelper
                     else
                     {
                         model.Hours = model.EndDate.Subtract(model.StartDate);
-                        var a = DaysBetween(model.StartDate, model.EndDate);
-                        if (a < 1)
+                        var days = DaysBetween(model.StartDate, model.EndDate);
+                        if (days < 1)
                         {
                             model.Duration = model.Hours.ToString();
                         }
@@ -3752,7 +3747,7 @@ namespace NorvoVio.DBhelper
         /// </summary>
         /// <param name="InventryNumber"></param>
         /// <returns></returns>
-        public int CheckExistedInventryumber(int InventryNumber)
+        public int CheckExistedInventryNumber(int InventryNumber)
         {
             int value = 0;
             try
@@ -3861,7 +3856,7 @@ namespace NorvoVio.DBhelper
             }
             catch (Exception ex)
             {
-                commonUtils.WriteEvent("Exception occured in : jobinnumberoftasks " + ex.Message + ex.StackTrace, "E");
+                commonUtils.WriteEvent("Exception occured in : GetTasksInJob " + ex.Message + ex.StackTrace, "E");
             }
             return employees;
         }
