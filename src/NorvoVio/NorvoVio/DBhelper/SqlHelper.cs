@@ -1276,7 +1276,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<AdminNotificationsModel> GetAdminNotifications()
         {
-            var employees = new List<AdminNotificationsModel>();
+            var list = new List<AdminNotificationsModel>();
             try
             {
                 using (conn)
@@ -1306,11 +1306,11 @@ namespace NorvoVio.DBhelper
                         model.AttachmentFilePath = reader[11].ToString();
                         model.ReApprove = Convert.ToInt32(reader[12]);
                         model.JobNumber = reader[13].ToString();
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in Admin Notifications table", "I");
                     }
@@ -1321,7 +1321,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetAdminNotifications " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Getting All Jobs
@@ -1329,7 +1329,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<JobsModel> GetJobProfileSummary()
         {
-            var employees = new List<JobsModel>();
+            var list = new List<JobsModel>();
             try
             {
                 using (conn)
@@ -1373,11 +1373,11 @@ namespace NorvoVio.DBhelper
                         model.ModifiedOn = Convert.ToDateTime(reader[16]);
                         model.ClientID = Convert.ToInt32(reader[17]);
                         model.JobType = reader[18].ToString();
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in Jobs table", "I");
                     }
@@ -1388,7 +1388,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetJobProfileSummary " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Delete Job By ID
@@ -1664,7 +1664,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<ClientModel> GetAllClientDetails()
         {
-            var employees = new List<ClientModel>();
+            var list = new List<ClientModel>();
             try
             {
                 using (conn)
@@ -1687,11 +1687,11 @@ namespace NorvoVio.DBhelper
                         model.CreatedOn = Convert.ToDateTime(reader[4]);
                         model.ModifiedBy = Convert.ToInt32(reader[5]);
                         model.ModifiedOn = Convert.ToDateTime(reader[6]);
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in Client table", "I");
                     }
@@ -1702,7 +1702,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetAllClientDetails " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// All Tools
@@ -1710,7 +1710,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<ToolsModel> GetAllToolsDetails()
         {
-            var employees = new List<ToolsModel>();
+            var list = new List<ToolsModel>();
             string connString = NorvoVio.Properties.Settings.Default.ConnectionString;
 
             try
@@ -1731,11 +1731,11 @@ namespace NorvoVio.DBhelper
                     model.ToolSerialNumber = reader[2].ToString();
                     model.InventryNumber = Convert.ToInt32(reader[3]);
                     model.ToolType = reader[4].ToString();
-                    employees.Add(model);
+                    list.Add(model);
                     model = null;
                 }
                 cmd.Connection.Close();
-                if (employees == null)
+                if (list == null)
                 {
                     commonUtils.WriteEvent("Data not Exist in tools table", "I");
                 }
@@ -1747,7 +1747,7 @@ namespace NorvoVio.DBhelper
                 commonUtils.WriteEvent("Exception occured in : GetAllToolsDetails " + ex.Message + ex.StackTrace, "E");
             }
 
-            return employees;
+            return list;
         }
 
         
@@ -2191,7 +2191,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<JobDetailsModel> GetJobDetailsToApprove()
         {
-            var employees = new List<JobDetailsModel>();
+            var list = new List<JobDetailsModel>();
             try
             {
                 using (conn)
@@ -2222,11 +2222,11 @@ namespace NorvoVio.DBhelper
                         model.JobName = reader[12].ToString();
                         model.Approval = Convert.ToInt32(reader[13]);
                         model.TaskID = Convert.ToInt32(reader[14]);
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in JobDetails table", "I");
                     }
@@ -2237,7 +2237,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetJobDetailsToApprove " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Getting JobDetails By User ID
@@ -2246,7 +2246,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<JobDetailsModel> GetJobDetailsByUserId(int id)
         {
-            var employees = new List<JobDetailsModel>();
+            var list = new List<JobDetailsModel>();
             try
             {
                 using (conn)
@@ -2271,11 +2271,11 @@ namespace NorvoVio.DBhelper
                         model.JobName = reader[4].ToString();
                         model.AttachmentFilePath = reader[5].ToString();
                         model.TaskID = Convert.ToInt32(reader[6]);
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in JobDetails table", "I");
                     }
@@ -2286,7 +2286,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetJobDetailsByUserId " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Getting Logs
@@ -2588,7 +2588,7 @@ namespace NorvoVio.DBhelper
         public List<PreTasksModel> GetAllPreTaskDetails()
         {
             int count = 0;
-            var employees = new List<PreTasksModel>();
+            var list = new List<PreTasksModel>();
             var taskslist = new List<PreTasksModel>();
             try
             {
@@ -2611,12 +2611,12 @@ namespace NorvoVio.DBhelper
                         model.PreTaskDescription = reader[3].ToString();
                         model.CreatedDate = Convert.ToDateTime(reader[4]);
                         model.JobTypeID = Convert.ToInt32(reader[5]);
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                         count++;
                     }
                     cmd.Connection.Close();
-                    foreach(PreTasksModel pre in employees)
+                    foreach(PreTasksModel pre in list)
                     {
                         PreTasksModel newpre = new PreTasksModel();
                         newpre = pre;
@@ -2624,7 +2624,7 @@ namespace NorvoVio.DBhelper
                         taskslist.Add(newpre);
                     }
                    
-                    if (employees == null && taskslist == null)
+                    if (list == null && taskslist == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in Task table", "I");
                     }
@@ -2752,7 +2752,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<JobDetailsModel> GetJobDetailsToApprovewithtasklogs()
         {
-            var employees = new List<JobDetailsModel>();
+            var list = new List<JobDetailsModel>();
             try
             {
                 using (conn)
@@ -2778,11 +2778,11 @@ namespace NorvoVio.DBhelper
                         model.StartTime = Convert.ToDateTime(reader[7]);
                         model.EndTime = Convert.ToDateTime(reader[8]);
                         model.UserName = reader[9].ToString();
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in JobDetails/Tasklogs/Users table", "I");
                     }
@@ -2793,7 +2793,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetJobDetailsToApprovewithtasklogs " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Getting Job type ids
@@ -2903,7 +2903,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<ToolsModel> toolnames(string str)
         {
-            var employees = new List<ToolsModel>();
+            var list = new List<ToolsModel>();
             try
             {
                 using (conn)
@@ -2930,11 +2930,11 @@ namespace NorvoVio.DBhelper
                         model.InventryNumber = Convert.ToInt32(reader[2]);
                         model.ToolSerialNumber = reader[3].ToString();
                         model.ToolType = reader[4].ToString();
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in Tools table", "I");
                     }
@@ -2945,7 +2945,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetTools Names" + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Getting all PreTasks
@@ -2954,7 +2954,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<PreTasksModel> alltasks(string str)
         {
-            var employees = new List<PreTasksModel>();
+            var list = new List<PreTasksModel>();
             try
             {
                 using (conn)
@@ -2980,11 +2980,11 @@ namespace NorvoVio.DBhelper
                         model.PreTaskName = reader[1].ToString();
                         model.PreTaskDescription = reader[2].ToString();
                         model.PreTaskNumber = reader[3].ToString();
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in pretasks table", "I");
                     }
@@ -2995,7 +2995,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetTools Names" + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Getting JobTypes b ID
@@ -3090,7 +3090,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<TasksModel> GetTasksInJob(int id)
         {
-            var employees = new List<TasksModel>();
+            var list = new List<TasksModel>();
             try
             {
                 using (conn)
@@ -3110,11 +3110,11 @@ namespace NorvoVio.DBhelper
                         model.TaskID = Convert.ToInt32(reader[0]);
                         model.TaskName = reader[1].ToString();
                         model.TaskDescription = reader[2].ToString();
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in tasks table", "I");
                     }
@@ -3125,7 +3125,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetTasksInJob " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
         /// <summary>
         /// Getting JOb By id
@@ -3824,7 +3824,7 @@ namespace NorvoVio.DBhelper
         /// <returns></returns>
         public List<TasksModel> JobIdBasedTasks(int id)
         {
-            var employees = new List<TasksModel>();
+            var list = new List<TasksModel>();
             try
             {
                 using (conn)
@@ -3843,11 +3843,11 @@ namespace NorvoVio.DBhelper
                         TasksModel model = new TasksModel();
                         model.TaskID = Convert.ToInt32(reader[0]);
                         model.TaskName = reader[1].ToString();
-                        employees.Add(model);
+                        list.Add(model);
                         model = null;
                     }
                     cmd.Connection.Close();
-                    if (employees == null)
+                    if (list == null)
                     {
                         commonUtils.WriteEvent("Data not Exist in tasks table", "I");
                     }
@@ -3858,7 +3858,7 @@ namespace NorvoVio.DBhelper
             {
                 commonUtils.WriteEvent("Exception occured in : GetTasksInJob " + ex.Message + ex.StackTrace, "E");
             }
-            return employees;
+            return list;
         }
     }
 }
