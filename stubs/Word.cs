@@ -12,7 +12,6 @@ namespace Microsoft.Office.Interop.Word
 {
     public enum WdSaveFormat
     {
-        wdFormatDocument = 0,
         wdFormatXMLDocument = 12
     }
 
